@@ -9,7 +9,6 @@ using Silver.Configuration;
 using Silver.Core;
 using Silver.Core.Extensions;
 using Silver.Rules.Interfaces;
-using Silver.Rules.Validators;
 using Silver.Cache;
 using Silver.Cache.Interfaces;
 using Silver.Models.EditModel.Controller;

@@ -1,7 +1,6 @@
 using System.Configuration;
 using System.Xml;
 using Silver.Core;
-using Silver.Core.Enums;
 using Silver.Configuration.ESERepository;
 
 namespace Silver.Configuration

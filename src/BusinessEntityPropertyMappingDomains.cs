@@ -13,8 +13,8 @@ namespace Silver.Configuration
     {
         #region Properties
 
-        BusinessEntityConfiguration eSERepository;
-        public BusinessEntityConfiguration ESERepository
+        ESERepository.BusinessEntityConfiguration eSERepository;
+        public ESERepository.BusinessEntityConfiguration ESERepository
         {
             get { return eSERepository; }
             set { eSERepository = value; }

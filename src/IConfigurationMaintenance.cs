@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml;
 using Silver.Core;
-using Silver.Core.System;
 using Silver.Configuration;
 using Silver.Models;
 

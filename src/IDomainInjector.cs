@@ -1,11 +1,10 @@
-using Silver.Utility;
 
 namespace Silver.Configuration
 {
     public interface IDomainInjector
     {
         /// <summary>
-        /// Receives the DomainInjector from Silver.Utility to work with.
+        /// Receives the DomainInjector (Silver.Configuration) to work with.
         /// </summary>
         void InjectDomain(DomainInjector domainInjector);
     }

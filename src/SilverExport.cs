@@ -1,6 +1,5 @@
 using System;
 using System.Xml;
-using Silver.Configuration.Util;
 
 namespace Silver.Configuration
 {

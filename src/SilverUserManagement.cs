@@ -10,22 +10,6 @@ using Silver.Models.EditModel.Solution;
 namespace Silver.Configuration
 {
     /// <summary>
-    /// The SMTP and mail template settings that SilverUserManagement exposes.
-    /// </summary>
-    public interface ISMTPSettings
-    {
-        string SmtpServerAddress { get; set; }
-        int SmtpServerPort { get; set; }
-        string SmtpServerUserDomain { get; set; }
-        string SmtpServerUsername { get; set; }
-        string SmtpServerPassword { get; set; }
-        bool SmtpServerRequiresAuthentication { get; set; }
-        bool EnableSSL { get; set; }
-        string ConfirmationEmailTemplate { get; set; }
-        string LostPasswordEmailTemplate { get; set; }
-        string MailFromAddress { get; set; }
-    }
-    /// <summary>
     /// Mail and account settings for user management. CreateNode and UpdateNode write them back to
     /// XML, and the SMTP connection fields can be encrypted in place.
     /// </summary>

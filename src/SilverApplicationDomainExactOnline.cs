@@ -10,7 +10,7 @@ namespace Silver.Configuration
 	/// REST connection settings. Client id and secret are required attributes when reading;
 	/// country, base URL, template and id are optional.
 	/// </summary>
-	public class SilverApplicationDomainEOLRest : IEncryption
+	public class SilverApplicationDomainExactOnline : IEncryption
 	{
 		private string id = "";
 		private string eolClientID = "";
@@ -20,8 +20,8 @@ namespace Silver.Configuration
 		private string templateID = "";
 		
 
-		public SilverApplicationDomainEOLRest(){}
-		public SilverApplicationDomainEOLRest(XmlNode nodConfig) 
+		public SilverApplicationDomainExactOnline(){}
+		public SilverApplicationDomainExactOnline(XmlNode nodConfig) 
 		{
 			if (nodConfig != null) 
 			{

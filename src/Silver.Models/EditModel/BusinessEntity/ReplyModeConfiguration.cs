@@ -1,0 +1,9 @@
+namespace Silver.Models.EditModel.BusinessEntity
+{
+	/// <summary>
+	/// How a business entity answers its reply methods.
+	/// </summary>
+	public class ReplyModeConfiguration
+	{
+	}
+}

@@ -1,0 +1,17 @@
+namespace Silver.Models.EditModel.Lookup
+{
+	public enum LookupType
+	{
+		Select,
+		Aggregate
+	}
+
+	public enum LookupAggregateFunction
+	{
+		Count,
+		Sum,
+		Avg,
+		Min,
+		Max
+	}
+}
