@@ -9,14 +9,14 @@ public class ConfigurationFileLoader
     }
 
     /// <summary>
-    /// directoryName is joined to the file name as plain text, so it must end with a path
-    /// separator.
+    /// Loads the controllers file that the application in directoryName names for its solution,
+    /// from the application's Xml folder.
     /// </summary>
     public XmlDocument ConfigurationFile(string directoryName)
     {
         var configFileRef = new ConfigurationFileReferences(directoryName);
         XmlDocument docConfig = new XmlDocument();
-        docConfig.Load(directoryName + configFileRef.BusinessControllersConfigurationFile);
+        docConfig.Load(Path.Combine(directoryName, "Xml", configFileRef.BusinessControllersConfigurationFile));
 
         return docConfig;
     }

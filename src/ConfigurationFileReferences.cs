@@ -2,6 +2,7 @@
 
 using System;
 using System.Configuration;
+using System.IO;
 using System.Web;
 using System.Xml;
 using Silver.Security;
@@ -16,10 +17,10 @@ namespace Silver.Configuration
         #region Constructors and Destructors
 
         /// <summary>
-        /// With no solution name, only the application directory and the settings file path are
-        /// set.
+        /// Reads the application's SilverApplication.xml and takes the references of the first
+        /// solution it holds; without that file only the directory and the file path are set.
         /// </summary>
-        public ConfigurationFileReferences(string applicationDirectory) : this(applicationDirectory, null, null) { }
+        public ConfigurationFileReferences(string applicationDirectory) : this(applicationDirectory, ReadApplicationSolution(applicationDirectory, out XmlDocument doc), doc) { }
 
         /// <summary>
         /// Settings missing from the solution are recorded in Errors, and their fields keep their
@@ -28,8 +29,7 @@ namespace Silver.Configuration
         public ConfigurationFileReferences(string applicationDirectory, string solutionName, XmlDocument doc)
 		{
 			this.applicationDirectory = applicationDirectory;
-			// applicationDirectory is joined as plain text, so it must end with a path separator.
-			silverEssenceConfigurationFile = applicationDirectory+ "xml\\SilverApplication.xml";
+			silverEssenceConfigurationFile = Path.Combine(applicationDirectory, "Xml", "SilverApplication.xml");
 			XmlDocument xmlAppSettings = doc;
 
             if (!(this.errors.Count > 0))
@@ -142,6 +142,16 @@ namespace Silver.Configuration
 			}
 		}
         #endregion
+
+        private static string ReadApplicationSolution(string applicationDirectory, out XmlDocument doc)
+        {
+            doc = null;
+            string file = Path.Combine(applicationDirectory, "Xml", "SilverApplication.xml");
+            if (!File.Exists(file)) return null;
+            doc = new XmlDocument();
+            doc.Load(file);
+            return (doc.DocumentElement.SelectSingleNode("Solutions/Solution/@name") as XmlAttribute)?.Value;
+        }
 
         #region Getters and Setters
         public string ApplicationDirectory { get { return applicationDirectory; } }
