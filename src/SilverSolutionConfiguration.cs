@@ -581,7 +581,7 @@ namespace Silver.Configuration
         {
             XmlTextReader tr = new XmlTextReader(fileName);
             XmlValidatingReader tvr = new XmlValidatingReader(tr);
-            if (fileName == "SilverThemes.xml")
+            if (Path.GetFileName(fileName) == "SilverThemes.xml")
                 tvr.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(ValidationThemeCallBack);
             else
                 tvr.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(ValidationCallBack);

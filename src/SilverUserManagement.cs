@@ -137,7 +137,7 @@ namespace Silver.Configuration
                 externalAuthentications = new List<OAuth2Authentication>();
                 foreach (XmlNode oAuth2AuthenticationNode in externalAuthenticationNode.SelectNodes("OAuth2Authentication"))
                 {
-                    var oAuth2NodeValue = oAuth2AuthenticationNode.TryParse<OAuth2Authentication>("OAuth2Authentication", null);
+                    var oAuth2NodeValue = oAuth2AuthenticationNode.TryParse<OAuth2Authentication>(null, "OAuth2Authentication");
                     if (oAuth2NodeValue != null)
                     {
                         externalAuthentications.Add(oAuth2NodeValue);
