@@ -24,6 +24,9 @@ namespace Silver.Configuration
 
         public static LookUpConfiguration GetLookUpConfiguration(string solutionName, string lookUpName, XmlNode nodLookUpConfiguration)
         {
+            // A lookup that is not defined gives null; the input, label, filter and exception
+            // readers test for that and fall back on the base.
+            if (nodLookUpConfiguration is null) return null;
             // A null solution name is taken from SolutionSettings/SolutionName in the owning
             // document; a missing element or attribute throws here, before any cache lookup.
             solutionName ??= nodLookUpConfiguration.OwnerDocument!.DocumentElement!.SelectSingleNode("SolutionSettings/SolutionName")!.InnerText;

@@ -1,0 +1,114 @@
+using System.Xml;
+using Silver.Cache;
+using Silver.Configuration;
+
+namespace Silver.Configuration.Tests
+{
+	public class EntityTests
+	{
+		private static XmlNode Customer(XmlDocument controllers)
+		{
+			return controllers.SelectSingleNode("SilverConfiguration/BusinessEntities/BusinessEntity[@name='Customer']");
+		}
+
+		[Fact]
+		public void LoadsABusinessEntityWithItsBaseEntitiesAndParts()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out _);
+
+			BusinessEntityConfiguration entity = BusinessEntityConfiguration.GetBusinessEntityConfiguration("Sales", "Customer", controllers);
+
+			Assert.Empty(entity.Errors);
+			Assert.Same(entity, BusinessEntityConfiguration.GetBusinessEntityConfiguration("Sales", "Customer", controllers));
+			Assert.Null(BusinessEntityConfiguration.GetBusinessEntityConfiguration("Sales", "Nobody", controllers));
+			Assert.Equal(new[] { "Id", "CustomerName", "Country", "Extra" }, entity.PropertyMappings.Select(mapping => mapping.PropertyName));
+			BusinessEntityPropertyMapping name = entity.PropertyMapping("CustomerName");
+			Assert.Equal(("Name", "string", "Name"), (name.Base.BaseEntityPropertyName, name.Base.DataType, name.Label.LabelText));
+			Assert.True(name.Validators.RequiredField);
+			Assert.Equal("Countries", entity.PropertyMapping("Country").Input.LookUp.Name);
+			Assert.Equal("tblCustomer", Assert.Single(entity.BaseEntityMappings).BaseEntity.Name);
+			BusinessEntityMethod method = Assert.Single(entity.Methods);
+			Assert.Equal(("Approve", 1, 1), (method.Name, method.Parameters.Count, method.PreValidation.Validations.Count));
+			Assert.Equal(new[] { "A", "B" }, Assert.Single(entity.Security.Filters).FilterValues.Select(value => value.Value));
+			Assert.Single(entity.Security.Exceptions);
+			Assert.Equal("CanEdit", Assert.Single(entity.Security.PreChecks).FunctionBasementCall.Function);
+			Assert.Single(Assert.Single(entity.Triggers).EmailRecipients);
+			Assert.Single(entity.ExternalReports);
+			Assert.Single(entity.Searches);
+		}
+
+		[Fact]
+		public void RecordsABrokenPropertyAndSkipsAnUndefinedLookUp()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out _);
+			XmlElement entityNode = (XmlElement)Customer(controllers);
+			((XmlElement)entityNode.SelectSingleNode("BaseEntity/Property[@baseEntityPropertyName='Extra']")).RemoveAttribute("dataType");
+			entityNode.SelectSingleNode("BaseEntity/Property[@baseEntityPropertyName='Country']/Input/@controlType").Value = "CSSilverDropDownList:Missing";
+
+			BusinessEntityConfiguration entity = BusinessEntityConfiguration.GetBusinessEntityConfigurationNoCache(entityNode);
+
+			Assert.StartsWith("Error adding BusinessEntityPropertyMapping", Assert.Single(entity.Errors).Message);
+			// An undefined lookup falls back on the base input's control.
+			BusinessEntityPropertyMapping country = entity.PropertyMapping("Country");
+			Assert.Null(country.Input.LookUp);
+			Assert.Equal(country.Base.InputControl.ControlType, country.Input.ControlType);
+		}
+
+		[Fact]
+		public void BaseEntityTakesItsDomainSettingsFromTheApplicationAndPassesThemToItsBusinessObject()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out SilverApplicationConfiguration application);
+			BaseEntityConfiguration baseEntity = new BaseEntityConfiguration(controllers.SelectSingleNode("SilverConfiguration/BaseEntities/BaseEntity"));
+
+			Assert.Empty(baseEntity.Errors);
+			Assert.Equal("Provider=SQLOLEDB;Data Source=(local);Initial Catalog=Sales", baseEntity.Domains.OleDB.ConnectionString);
+			Assert.Equal("CustomerId", Assert.Single(baseEntity.Relationships).ChildBaseEntityProperty);
+
+			BusinessObjectConfiguration businessObject = (BusinessObjectConfiguration)BusinessObjectCache.GetCache("Sales").Get("CustomerBO");
+			Assert.Equal("Main", businessObject.Domains.OleDB.Identifier);
+
+			application.Solutions[0].Domains.OleDB[0].ConnectionString = "Provider=SQLOLEDB;Data Source=other";
+			businessObject.InjectDomain(new DomainInjector(application.Solutions[0]));
+			Assert.Equal("Provider=SQLOLEDB;Data Source=other", businessObject.Domains.OleDB.ConnectionString);
+			businessObject.InjectDomain(new DomainInjector(application.Solutions[0], new List<string> { "Else" }));
+		}
+
+		[Fact]
+		public void ResolvesBasementCallsAndEntitiesByName()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out _);
+			ConfigurationEnricher enricher = new ConfigurationEnricher("Sales", controllers);
+
+			BasementCallConfiguration call = BasementCallConfiguration.GetBasementCallConfiguration(null, "BasementCall:CanEdit", controllers);
+
+			Assert.Equal(("CanEdit", "OleDB", "Main"), (call.Function, call.BasementDomain, call.BasementDomainIdentifier));
+			Assert.Null(BasementCallConfiguration.GetBasementCallConfiguration(null, "BasementCall:Missing", controllers));
+			Assert.Null(BasementCallConfiguration.GetBasementCallConfiguration(null, "CanEdit", controllers));
+			Assert.Same(call, enricher.GetBasementCall("BasementCall:CanEdit"));
+			Assert.Equal("Customer", enricher.GetBusinessEntity("Customer").Name);
+		}
+
+		[Fact]
+		public void RequiredFieldRuleReportsAnEmptyRequiredProperty()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out _);
+			BusinessEntityConfiguration entity = BusinessEntityConfiguration.GetBusinessEntityConfigurationNoCache(Customer(controllers));
+
+			Assert.Equal(new[] { "Customer_sys_RequiredFields", "Customer_sys_ChildrenExistDeletionProhibition_tblOrder", "R1" },
+				entity.BusinessRules.Select(rule => rule.RuleName));
+			SilverBusinessRulesConfiguration required = SilverBusinessRulesConverter.CreateRequiredFieldRule(entity,
+				entity.PropertyMappings.Where(mapping => mapping.Validators?.RequiredField == true).ToList());
+			XmlDocument execution = new XmlDocument();
+			execution.LoadXml("<RuleExecution><TargetEntity><Properties>" +
+				"<Property PropertyName='CustomerName' BaseEntityName='tblCustomer' ValueToString=''/></Properties></TargetEntity></RuleExecution>");
+			StringWriter result = new StringWriter();
+			required.XSLT.Transform(execution, null, result);
+			Assert.Contains("<Result propertyName=\"CustomerName\" baseEntityName=\"tblCustomer\">false</Result>", result.ToString());
+
+			SilverBusinessRulesConfiguration cascade = SilverBusinessRulesConverter.CreateCascadingDeleteRule(entity, entity.BaseEntityMappings[0].BaseEntity.Relationships[0]);
+			Assert.Equal("Order", cascade.TargetEntityName);
+			SilverBusinessRulesConfiguration declared = (SilverBusinessRulesConfiguration)entity.BusinessRules[2];
+			Assert.Equal(("Prohibition", "v"), (declared.RuleType, declared.ViolationMessage));
+		}
+	}
+}
