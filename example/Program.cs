@@ -1,8 +1,9 @@
 // The library's start: loads an application folder and prints what it holds.
+using System.Xml;
 using Silver.Configuration;
 
-string applicationPath = args.Length > 0 ? args[0] : "example/App";
-SilverApplicationConfiguration application = new SilverApplicationConfiguration(Path.GetFullPath(applicationPath));
+string applicationPath = Path.GetFullPath(args.Length > 0 ? args[0] : "example/App");
+SilverApplicationConfiguration application = new SilverApplicationConfiguration(applicationPath);
 
 Console.WriteLine($"Application: {application.Name}, version {application.Version}");
 Console.WriteLine($"Errors: {application.Errors.Count}");
@@ -19,4 +20,18 @@ foreach (SilverSolutionConfiguration solution in application.Solutions)
         Console.WriteLine($"  ESE {domain.Identifier}");
     foreach (var domain in solution.Domains.Twilio)
         Console.WriteLine($"  Twilio {domain.Identifier}");
+
+    // The solution's controllers file: its business controllers and entities.
+    XmlDocument controllers = new XmlDocument();
+    controllers.Load(Path.Combine(applicationPath, "Xml", solution.BusinessControllersConfigurationFile));
+    foreach (XmlAttribute name in controllers.SelectNodes("SilverConfiguration/BusinessControllers/BusinessController/@name"))
+    {
+        var controller = new BusinessControllerConfiguration(name.Value, applicationPath, controllers, solution.Name, application.ApplicationDocument);
+        Console.WriteLine($"  Controller {controller.Name}: main list {controller.MainListConfiguration?.Name}, {controller.Entities.Count} entities, errors {controller.Errors.Count}");
+    }
+    foreach (XmlAttribute name in controllers.SelectNodes("SilverConfiguration/BusinessEntities/BusinessEntity/@name"))
+    {
+        var entity = BusinessEntityConfiguration.GetBusinessEntityConfiguration(solution.Name, name.Value, controllers);
+        Console.WriteLine($"  Entity {entity.Name}: {entity.PropertyMappings.Count} properties, {entity.BusinessRules.Count} rules, errors {entity.Errors.Count}");
+    }
 }

@@ -698,9 +698,7 @@ namespace Silver.Configuration
 
             XmlDocument docEssenceCore = new XmlDocument();
 
-            // The path is built with a backslash separator, so applicationPath must not end with
-            // one.
-            docEssenceCore.Load(applicationPath + "\\App_Data\\EssenceCore.xml");
+            docEssenceCore.Load(Path.Combine(applicationPath, "App_Data", "EssenceCore.xml"));
 
             // Kopieer de controllers
 

@@ -165,12 +165,15 @@ namespace Silver.Configuration
                             // A matched entity without a MainList/BusinessEntityList name throws
                             // here.
                             this.targetListName = silverBusinessEntityNode.SelectSingleNode("MainList/BusinessEntityList/@name").Value;
-                            XmlNode businessController = nodConfig.OwnerDocument.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='" + target + "']");
+                            // The controller is looked up by the matched entity's own name, which
+                            // may differ from the target BusinessEntity's name.
+                            string silverBusinessEntityName = silverBusinessEntityNode.Attributes["name"].Value;
+                            XmlNode businessController = nodConfig.OwnerDocument.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='" + silverBusinessEntityName + "']");
                             if (businessController == null)
                             {
                                 // ParentNode.ParentNode climbs from the SilverBusinessEntity
                                 // through SilverBusinessEntities to the owning BusinessController.
-                                XmlNode businessEntityListNode = nodConfig.OwnerDocument.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController/SilverBusinessEntities/SilverBusinessEntity[@name='" + target + "' and @behaviour='Main']");
+                                XmlNode businessEntityListNode = nodConfig.OwnerDocument.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController/SilverBusinessEntities/SilverBusinessEntity[@name='" + silverBusinessEntityName + "' and @behaviour='Main']");
                                 if (businessEntityListNode != null) businessController = businessEntityListNode.ParentNode.ParentNode;
                             }
                             if (businessController != null) targetBusinessControllerName = businessController.Attributes["name"].Value;
