@@ -27,7 +27,8 @@ foreach (SilverSolutionConfiguration solution in application.Solutions)
     foreach (XmlAttribute name in controllers.SelectNodes("SilverConfiguration/BusinessControllers/BusinessController/@name"))
     {
         var controller = new BusinessControllerConfiguration(name.Value, applicationPath, controllers, solution.Name, application.ApplicationDocument);
-        Console.WriteLine($"  Controller {controller.Name}: main list {controller.MainListConfiguration?.Name}, {controller.Entities.Count} entities, errors {controller.Errors.Count}");
+        bool valid = new ConfigurationMaintenance().ValidateBusinessController(controllers, name.Value);
+        Console.WriteLine($"  Controller {controller.Name}: main list {controller.MainListConfiguration?.Name}, {controller.Entities.Count} entities, errors {controller.Errors.Count}, valid {valid}");
     }
     foreach (XmlAttribute name in controllers.SelectNodes("SilverConfiguration/BusinessEntities/BusinessEntity/@name"))
     {

@@ -47,12 +47,13 @@ namespace Silver.Configuration
                 XmlNode nodSilverBusinessEntity = nodBusinessController.SelectSingleNode("SilverBusinessEntities/SilverBusinessEntity[@behaviour='Main']");
                 if (nodSilverBusinessEntity != null)
                 {
-                    // locate the underlying <BusinessEntity> from the <SilverBusinessEntity> attribute [businessEntityName]
-                    XmlNode nodBusinessEntity = configDoc.DocumentElement.SelectSingleNode("BusinessEntities/BusinessEntity[@name='" + nodSilverBusinessEntity.Attributes["businessEntityName"].Value + "']");
+                    // locate the underlying <BusinessEntity> from the attribute [businessEntityName] of the
+                    // <SilverBusinessEntity> definition that the reference names
+                    XmlNode nodBusinessEntity = configDoc.DocumentElement.SelectSingleNode("BusinessEntities/BusinessEntity[@name=/*/SilverBusinessEntities/SilverBusinessEntity[@name='" + nodSilverBusinessEntity.Attributes["name"].Value + "']/@businessEntityName]");
                     if (nodBusinessEntity != null)
                     {
-                        // locate all <BaseEntities> in the Main <BusinessEntity>
-                        XmlNodeList nodBaseEntityMapList = nodBusinessEntity.SelectNodes("BaseEntities/BaseEntity");
+                        // locate the <BaseEntity> children of the Main <BusinessEntity>
+                        XmlNodeList nodBaseEntityMapList = nodBusinessEntity.SelectNodes("BaseEntity");
                         //
                         foreach (XmlNode nodBaseEntityMap in nodBaseEntityMapList)
                         {
@@ -330,8 +331,8 @@ namespace Silver.Configuration
                                 }
                             }
 
-                            // locate all CopyActions with <CopyAction><source>businessEntityName</source>
-                            XmlNodeList nodCopyActionsList = configDoc.DocumentElement.SelectNodes("CopyActions/CopyAction[source='" + sBusinessEntityName + "']");
+                            // locate all CopyActions with <CopyAction source="businessEntityName">
+                            XmlNodeList nodCopyActionsList = configDoc.DocumentElement.SelectNodes("CopyActions/CopyAction[@source='" + sBusinessEntityName + "']");
 
                             String CopyActionsList = "";
                             foreach (XmlNode nodCopyAction in nodCopyActionsList)
@@ -1201,7 +1202,7 @@ namespace Silver.Configuration
                     nodBaseEntity.Attributes["version"].Value = version;
 
                     // locate and update all references to the <BaseEntity>
-                    XmlNodeList nodList = configDoc.SelectNodes("BusinessEntities/BusinessEntity/BaseEntity[@name='" + baseEntityName + "']");
+                    XmlNodeList nodList = configDoc.DocumentElement.SelectNodes("BusinessEntities/BusinessEntity/BaseEntity[@name='" + baseEntityName + "']");
                     foreach (XmlNode nodBaseEntityRef in nodList)
                     {
                         // update <Businesentiy/BaseEntity> entries accordingly
