@@ -145,7 +145,8 @@ namespace Silver.Configuration.Tests
 		[Fact]
 		public void CreatesALookUpOnATableWithoutOpeningTheDatabase()
 		{
-			XmlDocument document = Controllers();
+			// Lookups take their connection from the loaded application.
+			XmlDocument document = Sample.LoadControllers(out _);
 			ConfigurationMaintenance maintenance = new ConfigurationMaintenance();
 
 			Assert.False(maintenance.TableExistsAsLookUp(document, "Main", "Region"));
