@@ -36,3 +36,21 @@ foreach (SilverSolutionConfiguration solution in application.Solutions)
         Console.WriteLine($"  Entity {entity.Name}: {entity.PropertyMappings.Count} properties, {entity.BusinessRules.Count} rules, errors {entity.Errors.Count}");
     }
 }
+
+// The configuration server and client on a copy of the Xml folder: the client fetches from the
+// server what its local file lacks.
+string copy = Path.Combine(Path.GetTempPath(), "silver-example-" + Guid.NewGuid().ToString("N"));
+Directory.CreateDirectory(Path.Combine(copy, "Xml"));
+foreach (string file in Directory.GetFiles(Path.Combine(applicationPath, "Xml")))
+    File.Copy(file, Path.Combine(copy, "Xml", Path.GetFileName(file)));
+using (ConfigurationHost host = new ConfigurationHost(copy))
+{
+    SilverConfigurationClient client = new SilverConfigurationClient();
+    client.COMResolveConfiguration($"<Root><Request silverConfigurationServerAddress='{host.Address}' silverBusinessControllerConfigurationFileName='Local.xml'>" +
+        "<BusinessEntityList name='CustomerList' version='1'><Configuration><BusinessEntity name='Customer' version='1'/>" +
+        "<BaseEntities><BaseEntity name='tblCustomer' domain='OleDB' version='1'/></BaseEntities></Configuration></BusinessEntityList></Request></Root>", copy);
+    XmlDocument local = new XmlDocument();
+    local.Load(Path.Combine(copy, "Xml", "Local.xml"));
+    Console.WriteLine($"Configuration client: Local.xml holds {local.SelectNodes("//BusinessEntityList").Count} list, " +
+        $"{local.SelectNodes("//BusinessEntities/BusinessEntity").Count} entity, {local.SelectNodes("//BaseEntities/BaseEntity").Count} base entity, errors {client.Errors.Count}");
+}

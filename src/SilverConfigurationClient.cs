@@ -31,7 +31,7 @@ namespace Silver.Configuration
 
             XmlDocument serverRequestDocument = this.NewRequestDocument();
 
-            string configurationDirectory = Path.GetFullPath(Path.Combine(applicationDirectory, "xml"));
+            string configurationDirectory = Path.GetFullPath(Path.Combine(applicationDirectory, "Xml"));
             string configurationFileName1 = Path.GetFullPath(Path.Combine(configurationDirectory, configurationFileName));
             string configurationDirectoryPrefix = configurationDirectory.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             if (!configurationFileName1.StartsWith(configurationDirectoryPrefix, StringComparison.OrdinalIgnoreCase))
@@ -145,7 +145,7 @@ namespace Silver.Configuration
                     req.UseDefaultCredentials = true;
 
                     // Write the request Xml string into the stream
-                    req.ContentLength = serverRequestDocument.OuterXml.ToString().Length;
+                    req.ContentLength = System.Text.Encoding.UTF8.GetByteCount(serverRequestDocument.OuterXml);
                     req.ContentType = "text/xml";
                     StreamWriter writer = new StreamWriter(req.GetRequestStream());
                     writer.Write(serverRequestDocument.OuterXml.ToString());
@@ -202,7 +202,7 @@ namespace Silver.Configuration
                     req.UseDefaultCredentials = true;
 
                     // Write the request Xml string into the stream
-                    req.ContentLength = serverRequestDocument.OuterXml.ToString().Length;
+                    req.ContentLength = System.Text.Encoding.UTF8.GetByteCount(serverRequestDocument.OuterXml);
                     req.ContentType = "text/xml";
                     StreamWriter writer = new StreamWriter(req.GetRequestStream());
                     writer.Write(serverRequestDocument.OuterXml.ToString());
@@ -263,7 +263,7 @@ namespace Silver.Configuration
                     req.UseDefaultCredentials = true;
 
                     // Write the request Xml string into the stream
-                    req.ContentLength = serverRequestDocument.OuterXml.ToString().Length;
+                    req.ContentLength = System.Text.Encoding.UTF8.GetByteCount(serverRequestDocument.OuterXml);
                     req.ContentType = "text/xml";
                     StreamWriter writer = new StreamWriter(req.GetRequestStream());
                     writer.Write(serverRequestDocument.OuterXml.ToString());
@@ -319,7 +319,7 @@ namespace Silver.Configuration
                         req.UseDefaultCredentials = true;
 
                         // Write the request Xml string into the stream
-                        req.ContentLength = serverRequestDocument.OuterXml.ToString().Length;
+                        req.ContentLength = System.Text.Encoding.UTF8.GetByteCount(serverRequestDocument.OuterXml);
                         req.ContentType = "text/xml";
                         StreamWriter writer = new StreamWriter(req.GetRequestStream());
                         writer.Write(serverRequestDocument.OuterXml.ToString());

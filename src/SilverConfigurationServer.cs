@@ -30,7 +30,7 @@ namespace Silver.Configuration
                     // current request.
                     silverConfigurationDocument = new XmlDocument();
                     ConfigurationFileReferences configurationFileReferences = new ConfigurationFileReferences(applicationDirectory);
-                    silverConfigurationDocument.Load(System.IO.Path.Combine(applicationDirectory, "xml", configurationFileReferences.BusinessControllersConfigurationFile));
+                    silverConfigurationDocument.Load(System.IO.Path.Combine(applicationDirectory, "Xml", configurationFileReferences.BusinessControllersConfigurationFile));
 
                     XmlNode reqBusinessEntityListNode = reqNode.SelectSingleNode("BusinessEntityList");
                     if (reqBusinessEntityListNode != null)

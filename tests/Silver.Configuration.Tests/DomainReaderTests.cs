@@ -118,7 +118,7 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(new[] { "True", "False", "False", "False", "False" }, Column(account, "IsKey"));
 			Assert.Empty(reader.ReadExactOnlineResource(metadata, "Nothing").Rows.Cast<DataRow>());
 			Assert.Equal("int", reader.MapEdmTypeToDataType("Edm.Int64"));
-			Assert.Equal(0, reader.ReadODataResources("any").Columns.Count);
+			Assert.Empty(reader.ReadODataResources("any").Columns);
 		}
 	}
 }

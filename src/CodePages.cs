@@ -1,0 +1,18 @@
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace Silver.Configuration
+{
+	/// <summary>
+	/// The configuration files declare windows-1252, which .NET only knows through the code-page
+	/// encoding provider; it is registered once, when the library loads.
+	/// </summary>
+	internal static class CodePages
+	{
+		[ModuleInitializer]
+		internal static void Register()
+		{
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+		}
+	}
+}
