@@ -130,7 +130,7 @@ namespace Silver.Configuration
 
 		/// <summary>
 		/// A missing reception is replaced with an empty one first, so enrichment always reaches it
-		/// before the floors.
+		/// before the floors, the index buttons and the quick jumps.
 		/// </summary>
 		public void EnrichConfiguration(IConfigurationEnricher configurationEnricher)
 		{
@@ -142,6 +142,8 @@ namespace Silver.Configuration
 			{
 				floor.EnrichConfiguration(configurationEnricher);
 			}
+			this.indexButtons.ForEach(indexButton => indexButton.EnrichConfiguration(configurationEnricher));
+			this.quickJumps.ForEach(quickJumpGroup => quickJumpGroup.EnrichConfiguration(configurationEnricher));
 		}
 
         private string name;

@@ -53,7 +53,7 @@ public class ReportDomainMSSR : IEncryption
     }
     public XmlNode CreateNode( XmlDocument docConfig)
     {
-        XmlElement nodDomain = docConfig.CreateElement("DomainMSSR");
+        XmlElement nodDomain = docConfig.CreateElement("MSSR");
 
         XmlAttribute atrServerURL = docConfig.CreateAttribute("serverURL");
         atrServerURL.Value = serverURL;

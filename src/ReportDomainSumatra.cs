@@ -61,7 +61,7 @@ public class ReportDomainSumatra : IEncryption
     /// </summary>
     public XmlNode CreateNode( XmlDocument docConfig)
     {
-        XmlNode nodDomain = docConfig.CreateElement("DomainSumatra");
+        XmlNode nodDomain = docConfig.CreateElement("Sumatra");
 
         XmlAttribute atrServerBaseURL = docConfig.CreateAttribute("serverBaseURL");
         atrServerBaseURL.Value = serverBaseURL;
