@@ -39,6 +39,8 @@ foreach (SilverSolutionConfiguration solution in application.Solutions)
 
 // The configuration server and client on a copy of the Xml folder: the client fetches from the
 // server what its local file lacks.
+if (application.Errors.Count > 0)
+    return;
 string copy = Path.Combine(Path.GetTempPath(), "silver-example-" + Guid.NewGuid().ToString("N"));
 Directory.CreateDirectory(Path.Combine(copy, "Xml"));
 foreach (string file in Directory.GetFiles(Path.Combine(applicationPath, "Xml")))

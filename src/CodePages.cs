@@ -9,10 +9,12 @@ namespace Silver.Configuration
 	/// </summary>
 	internal static class CodePages
 	{
+#pragma warning disable CA2255 // the library itself needs the provider, whoever loads it
 		[ModuleInitializer]
 		internal static void Register()
 		{
 			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 		}
+#pragma warning restore CA2255
 	}
 }

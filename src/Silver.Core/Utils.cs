@@ -21,21 +21,18 @@ namespace Silver.Core
 					return XmlConvert.ToString(Convert.ToInt32(value, CultureInfo.InvariantCulture));
 				case "guid":
 					return XmlConvert.ToString((Guid)value);
-				case "time":
-					return value is TimeSpan span ? span.ToString(@"hh\:mm\:ss", CultureInfo.InvariantCulture) : ((DateTime)value).ToString("HH:mm:ss", CultureInfo.InvariantCulture);
 				default:
 					return Convert.ToString(value, CultureInfo.InvariantCulture);
 			}
 		}
 
+		/// <summary>
+		/// "time" gives today's date at that time of day.
+		/// </summary>
 		public static object XmlDecode(string text, string type)
 		{
 			switch (type)
 			{
-				case "boolean":
-					return XmlConvert.ToBoolean(text.ToLowerInvariant());
-				case "int":
-					return XmlConvert.ToInt32(text);
 				case "guid":
 					return XmlConvert.ToGuid(text);
 				case "time":
