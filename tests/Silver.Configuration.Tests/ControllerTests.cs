@@ -93,6 +93,7 @@ namespace Silver.Configuration.Tests
 			Assert.Single(list.Base.Domains.QueryExtensionsOrderByAppends);
 			Assert.Equal("Countries", Assert.Single(list.Base.Domains.InLookUpConfigurations).Name);
 			Assert.Equal("CanEdit", Assert.Single(list.Base.OptimizedQueries).MethodBasementCall.Function);
+			Assert.Equal("Country", Assert.Single(list.ExcludeProperties).Name);
 			Assert.Empty(new Silver.Configuration.ESE.BusinessEntityListConfiguration().QueryExtensions.OrderBy.Appends);
 		}
 

@@ -74,6 +74,36 @@ namespace Silver.Configuration.Tests
 		}
 
 		[Fact]
+		public void BaseEntitiesOfTheOtherDomainsTakeTheirSettingsFromTheApplication()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out _);
+			XmlDocumentFragment baseEntities = controllers.CreateDocumentFragment();
+			baseEntities.InnerXml = "<BaseEntity name='odAccount' domain='OData' version='1' businessObjectName='odBO'><Domain><OData serviceName='Accounts' identifier='OD'/></Domain></BaseEntity>" +
+				"<BaseEntity name='eseAccount' domain='ESE' version='1' businessObjectName='eseBO'><Domain><ESE identifier='E' dataTableName='cicmpy' topicName='Associates'/></Domain></BaseEntity>" +
+				"<BaseEntity name='repAccount' domain='ESERepository' version='1' businessObjectName='repBO'><Domain><ESERepository businessComponentName='Associates' dataTableName='cicmpy' identifier='R'/></Domain></BaseEntity>" +
+				"<BaseEntity name='unknownAccount' domain='ESE' version='1' businessObjectName='eseBO'><Domain><ESE identifier='X' dataTableName='cicmpy' topicName='Associates'/></Domain></BaseEntity>";
+			controllers.DocumentElement["BaseEntities"].AppendChild(baseEntities);
+			XmlDocumentFragment businessObjects = controllers.CreateDocumentFragment();
+			businessObjects.InnerXml = "<BusinessObject name='odBO' domain='OData' version='1'><Domain><OData/></Domain></BusinessObject>" +
+				"<BusinessObject name='eseBO' domain='ESE' version='1'><Domain><ESE/></Domain></BusinessObject>" +
+				"<BusinessObject name='repBO' domain='ESERepository' version='1'><Domain><ESERepository termID='5' businessComponentName='Associates'/></Domain></BusinessObject>";
+			controllers.DocumentElement["BusinessObjects"].AppendChild(businessObjects);
+			BaseEntityConfiguration Load(string name) => new BaseEntityConfiguration(controllers.DocumentElement.SelectSingleNode("BaseEntities/BaseEntity[@name='" + name + "']"));
+
+			BaseEntityConfiguration oData = Load("odAccount");
+			BaseEntityConfiguration ese = Load("eseAccount");
+			BaseEntityConfiguration repository = Load("repAccount");
+
+			Assert.Empty(oData.Errors);
+			Assert.Equal("http://127.0.0.1:5006/odata/", ((BusinessObjectConfiguration)BusinessObjectCache.GetCache("Sales").Get("odBO")).Domains.OData.ServiceRootURL);
+			Assert.Empty(ese.Errors);
+			Assert.Equal(("Provider=SQLOLEDB;Data Source=(local);Initial Catalog=ESE", "http://127.0.0.1:5007/ese"), (ese.Domains.ESE.OleDBConnectionString, ese.Domains.ESE.ServiceURL));
+			Assert.Empty(repository.Errors);
+			Assert.Equal(("Provider=SQLOLEDB;Data Source=(local);Initial Catalog=Repository", "http://127.0.0.1:5008/"), (repository.Domains.ESERepository.OleDBConnectionString, repository.Domains.ESERepository.ServiceAddress));
+			Assert.Equal("Domain configuration incorrect", Assert.Single(Load("unknownAccount").Errors).Message);
+		}
+
+		[Fact]
 		public void ResolvesBasementCallsAndEntitiesByName()
 		{
 			XmlDocument controllers = Sample.LoadControllers(out _);
