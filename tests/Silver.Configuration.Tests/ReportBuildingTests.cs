@@ -49,10 +49,21 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(("1", "Order"), (sumatra.Parameters[0].Value, sumatra.BusinessEntities[0].BusinessEntity));
 			Assert.Equal("MSSR", mssr.Domain);
 
+			sumatra.Title = "Renamed";
+			sumatra.DomainSumatra.Module = "m2";
+			sumatra.UpdateAttributes(document.DocumentElement.ChildNodes[0]);
+			sumatra.DomainSumatra.UpdateAttributes(document.DocumentElement.ChildNodes[0].SelectSingleNode("Domain/Sumatra"));
+			ReportDefinition updated = new ReportDefinition(document.DocumentElement.ChildNodes[0]);
+			Assert.Equal(("Renamed", "m2"), (updated.Title, updated.DomainSumatra.Module));
+
 			Report report = new BuildingConfiguration(Data("Building.xml").DocumentElement).Reports[1];
 			XmlDocument reportDocument = new XmlDocument();
 			Report copy = new Report(report.CreateNode(reportDocument));
 			Assert.Equal(("MSSR", "http://127.0.0.1/reports"), (copy.Domain, copy.DomainMSSR.ServerURL));
+			XmlElement bare = reportDocument.CreateElement("Report");
+			bare.SetAttribute("definitionID", report.DefinitionID.ToString());
+			report.UpdateNode(bare);
+			Assert.Equal(("2", "MSSR"), (new Report(bare).Position, new Report(bare).Domain));
 		}
 
 		[Fact]
