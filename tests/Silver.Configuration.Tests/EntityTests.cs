@@ -70,7 +70,10 @@ namespace Silver.Configuration.Tests
 			application.Solutions[0].Domains.OleDB[0].ConnectionString = "Provider=SQLOLEDB;Data Source=other";
 			businessObject.InjectDomain(new DomainInjector(application.Solutions[0]));
 			Assert.Equal("Provider=SQLOLEDB;Data Source=other", businessObject.Domains.OleDB.ConnectionString);
+			// An identifier list that does not name the business object's domain leaves it as it is.
+			application.Solutions[0].Domains.OleDB[0].ConnectionString = "Provider=SQLOLEDB;Data Source=skipped";
 			businessObject.InjectDomain(new DomainInjector(application.Solutions[0], new List<string> { "Else" }));
+			Assert.Equal("Provider=SQLOLEDB;Data Source=other", businessObject.Domains.OleDB.ConnectionString);
 		}
 
 		[Fact]
