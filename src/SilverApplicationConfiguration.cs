@@ -408,6 +408,8 @@ namespace Silver.Configuration
                         version = "";
                         enforceHTTPS = false;
                         maintenanceMode = false;
+                        maintenanceMessage = "";
+                        showAllSolutions = false;
                         language = "EN";
                         webserviceURL = "";
                         webserviceHost = "";
@@ -416,6 +418,7 @@ namespace Silver.Configuration
                         instanceID = "";
                         instanceNumber = "";
                         instanceKey = "";
+                        accessCode = "";
                         userDatabaseIdentifier = "Essence";
                         userDatabaseConnectionString = "";
                         userDatabaseOleDBType = "";

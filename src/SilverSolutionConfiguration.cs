@@ -103,6 +103,11 @@ namespace Silver.Configuration
             {
                 portalLogo = nodConfig.Attributes["portalLogo"].Value;
             }
+            // Only the name is read here; the theme itself is loaded by ReloadTheme.
+            if (nodConfig.Attributes["silverTheme"] != null)
+            {
+                silverThemeName = nodConfig.Attributes["silverTheme"].Value;
+            }
             // Without this element the solution still loads, but
             // businessControllersConfigurationFile stays null and an error is recorded.
             XmlNode nodBusinessController = nodConfig.SelectSingleNode("SilverBusinessControllerConfigurationFile");
@@ -238,7 +243,7 @@ namespace Silver.Configuration
             XmlAttribute attVersion = docApplication.CreateAttribute("version");
             attVersion.Value = version;
             nodSolution.Attributes.Append(attVersion);
-            if (silverThemeName.Length > 0)
+            if (!string.IsNullOrEmpty(silverThemeName))
             {
                 XmlAttribute attSilverTheme = docApplication.CreateAttribute("silverTheme");
                 attSilverTheme.Value = silverThemeName;

@@ -25,10 +25,7 @@ namespace Silver.Configuration.Tests
 		public void RecordsAMissingFileOrVersionInsteadOfThrowing()
 		{
 			string app = Sample.CopyApp();
-			XmlDocument document = new XmlDocument();
-			document.Load(Sample.Xml(app, "SilverApplication.xml"));
-			document.DocumentElement.RemoveAttribute("version");
-			document.Save(Sample.Xml(app, "SilverApplication.xml"));
+			Sample.EditApplication(app, root => root.RemoveAttribute("version"));
 
 			SilverApplicationConfiguration withoutVersion = new SilverApplicationConfiguration(app);
 			SilverApplicationConfiguration withoutFile = new SilverApplicationConfiguration(Path.Combine(app, "missing"));
@@ -47,11 +44,35 @@ namespace Silver.Configuration.Tests
 
 	public class ApplicationWriteTests
 	{
+		private readonly string id = Guid.NewGuid().ToString();
+		private readonly string key = Guid.NewGuid().ToString("N");
+		private readonly string code = Guid.NewGuid().ToString("N");
+
+		/// <summary>
+		/// The sample ships no instance data: a copy gets random values of its own.
+		/// </summary>
+		private string CopyAppWithInstance()
+		{
+			string app = Sample.CopyApp();
+			Sample.EditApplication(app, root =>
+			{
+				root.SetAttribute("instanceID", id);
+				root.SetAttribute("instanceKey", key);
+				root.SetAttribute("accessCode", code);
+			});
+			return app;
+		}
+
 		[Fact]
 		public void WritesSettingsBackAndSynchronizesEditsFromDisk()
 		{
-			string app = Sample.CopyApp();
+			string app = CopyAppWithInstance();
 			string file = Sample.Xml(app, "SilverApplication.xml");
+			Sample.EditApplication(app, root =>
+			{
+				root.SetAttribute("maintenanceMessage", "Back soon");
+				root.SetAttribute("showAllSolutions", "true");
+			});
 			SilverApplicationConfiguration application = new SilverApplicationConfiguration(app);
 
 			application.ChangeConfigurationVersion("8.1");
@@ -59,9 +80,21 @@ namespace Silver.Configuration.Tests
 			Assert.DoesNotContain("db2", File.ReadAllText(file));
 			Assert.Contains("version=\"8.1\"", File.ReadAllText(file));
 
+			Sample.EditApplication(app, root =>
+			{
+				root.RemoveAttribute("accessCode");
+				root.RemoveAttribute("maintenanceMessage");
+				root.RemoveAttribute("showAllSolutions");
+			});
 			application.SynchronizeApplication(ApplicationParts.Settings);
 			Assert.Equal("8.1", application.Version);
 			Assert.Equal("Provider=SQLOLEDB;Data Source=db2", application.UserDatabaseConnectionString);
+			Assert.Equal(("", false), (application.MaintenanceMessage, application.ShowAllSolutions));
+			// Without a stored access code only the instance is checked.
+			Errors log = new Errors();
+			Assert.False(application.UpdatePermission(id, "wrong", "", log));
+			Assert.Equal("The InstanceKey supplied does not match with this Instance", log.Last().Message);
+			Assert.DoesNotContain(log, error => error.Message.Contains("AccessCode"));
 
 			string text = File.ReadAllText(file).Replace("<Solution name=\"Sales\" version=\"1.0\"", "<Solution name=\"Sales\" version=\"2.0\"");
 			File.WriteAllText(file, text);
@@ -73,18 +106,24 @@ namespace Silver.Configuration.Tests
 		}
 
 		[Fact]
-		public void EncodesInstanceDataOnceAndStillLoadsIt()
+		public void EncodesInstanceDataOnceAndReloadsItPlain()
 		{
-			string app = Sample.CopyApp();
+			string app = CopyAppWithInstance();
 			SilverApplicationConfiguration application = new SilverApplicationConfiguration(app);
 
 			Assert.True(application.EncodeInstanceData(true));
 			Assert.False(application.EncodeInstanceData(true));
-			Assert.DoesNotContain("0b7c2f9e-1111", File.ReadAllText(Sample.Xml(app, "SilverApplication.xml")));
+			string text = File.ReadAllText(Sample.Xml(app, "SilverApplication.xml"));
+			Assert.DoesNotContain(id, text);
+			Assert.DoesNotContain(key, text);
+			Assert.DoesNotContain(code, text);
 
 			SilverApplicationConfiguration reloaded = new SilverApplicationConfiguration(app);
 			Assert.Empty(reloaded.Errors);
-			Assert.True(reloaded.UpdatePermission("0b7c2f9e-1111-2222-3333-444455556666", "key-1", "code-1", new Errors()));
+			Assert.Equal((id, key), (reloaded.InstanceID, reloaded.InstanceKey));
+			Errors log = new Errors();
+			Assert.False(reloaded.UpdatePermission(id, "wrong", code, log));
+			Assert.Equal("The InstanceKey supplied does not match with this Instance", log.Last().Message);
 		}
 
 		[Fact]
@@ -98,20 +137,24 @@ namespace Silver.Configuration.Tests
 		}
 
 		[Fact]
-		public void RefusesAWrongOrMissingAccessCodeAndLogsWhy()
+		public void RefusesMissingInstanceDataAWrongOrMissingAccessCodeAndAWrongKey()
 		{
-			SilverApplicationConfiguration application = new SilverApplicationConfiguration(Sample.CopyApp());
+			SilverApplicationConfiguration shipped = new SilverApplicationConfiguration(Sample.CopyApp());
+			SilverApplicationConfiguration application = new SilverApplicationConfiguration(CopyAppWithInstance());
+			Errors none = new Errors();
 			Errors wrong = new Errors();
 			Errors missing = new Errors();
-			Errors right = new Errors();
+			Errors wrongKey = new Errors();
 
-			Assert.False(application.UpdatePermission("0b7c2f9e-1111-2222-3333-444455556666", "key-1", "code-2", wrong));
-			Assert.False(application.UpdatePermission("0b7c2f9e-1111-2222-3333-444455556666", "key-1", "", missing));
-			Assert.False(application.UpdatePermission("0b7c2f9e-1111-2222-3333-444455556666", "key-2", "code-1", right));
+			Assert.False(shipped.UpdatePermission(id, key, code, none));
+			Assert.False(application.UpdatePermission(id, key, "code-2", wrong));
+			Assert.False(application.UpdatePermission(id, key, "", missing));
+			Assert.False(application.UpdatePermission(id, "key-2", code, wrongKey));
 
+			Assert.Equal("The Application File does not contain the necessary Instance Info", Assert.Single(none).Message);
 			Assert.Equal(new[] { "Verifying AccessCode", "AccessCode was Incorrect" }, wrong.Select(error => error.Message));
 			Assert.Equal("An AccessCode was not supplied", missing[1].Message);
-			Assert.Equal("The InstanceKey supplied does not match with this Instance", right.Last().Message);
+			Assert.Equal("The InstanceKey supplied does not match with this Instance", wrongKey.Last().Message);
 			Assert.False(application.UseSilverCentralConnectionString);
 		}
 	}

@@ -39,6 +39,17 @@ namespace Silver.Configuration.Tests
 		}
 
 		/// <summary>
+		/// Changes the root element of the copy's SilverApplication.xml.
+		/// </summary>
+		public static void EditApplication(string app, Action<XmlElement> edit)
+		{
+			XmlDocument document = new XmlDocument();
+			document.Load(Xml(app, "SilverApplication.xml"));
+			edit(document.DocumentElement);
+			document.Save(Xml(app, "SilverApplication.xml"));
+		}
+
+		/// <summary>
 		/// Loads the application (which sets the static configuration) and its controllers file.
 		/// </summary>
 		public static XmlDocument LoadControllers(out SilverApplicationConfiguration application)

@@ -18,7 +18,7 @@ namespace Silver.Configuration.Tests
 			XmlDocument document = new XmlDocument();
 			SilverSolutionConfiguration copy = new SilverSolutionConfiguration(solution.CreateNode(document), application.ApplicationPath);
 
-			Assert.Equal(("Sales", "1.0"), (copy.Name, copy.Version));
+			Assert.Equal(("Sales", "1.0", "Blue"), (copy.Name, copy.Version, copy.SilverThemeName));
 			Assert.Equal(new[] { "Main" }, copy.Domains.OleDB.Select(domain => domain.Identifier));
 			Assert.Equal(new[] { "OData OD", "ExactOnline EOL" }, copy.Domains.OData.Select(domain => domain.ODataType + " " + domain.Identifier));
 			Assert.Equal("123", ((SilverSolutionDomainExactOnline)copy.Domains.OData[1]).Division);
@@ -85,6 +85,11 @@ namespace Silver.Configuration.Tests
 
 			solution.ReloadTheme("Green");
 			Assert.Equal("SilverTheme [Green] not found", Assert.Single(solution.Errors).Message);
+
+			solution.ResetTheme();
+			solution.ID = "S-1";
+			Assert.False(solution.ThemeConfigured());
+			Assert.Null(solution.CreateNode(new XmlDocument()).Attributes["silverTheme"]);
 		}
 
 		[Fact]
