@@ -295,9 +295,9 @@ namespace Silver.Configuration
 
 						if (nodSolution.Attributes[@"oleDBConnectionString"] != null)
 						{
-							// Unlike the ESCRepository branch, no new object is created here, so
-							// businessObject.Domains.ESERepository must already exist from the
-							// business object's own configuration.
+							// Unlike the ESCRepository branch, no object is created here when
+							// there is none, so businessObject.Domains.ESERepository must already
+							// exist from the business object's own configuration.
 							businessObject.Domains.ESERepository.OleDBConnectionString = nodSolution.Attributes[@"oleDBConnectionString"].Value;
 						}
 						businessObject.Domains.ESERepository.Identifier = Domains.ESERepository.Identifier;
@@ -329,10 +329,10 @@ namespace Silver.Configuration
 
 						if (nodSolution.Attributes[@"oleDBConnectionString"] != null)
 						{
-							// The domain object is only created when a connection string is
-							// present, so the Identifier assignment below depends on an existing
-							// instance otherwise.
-							businessObject.Domains.ESCRepository = new BusinessObjectConfigurationDomainESCRepository();
+							// The business object's own settings are kept; a domain object is
+							// only created when it has none.
+							if (businessObject.Domains.ESCRepository == null)
+								businessObject.Domains.ESCRepository = new BusinessObjectConfigurationDomainESCRepository();
 							businessObject.Domains.ESCRepository.OleDBConnectionString = nodSolution.Attributes[@"oleDBConnectionString"].Value;
 						}
 						businessObject.Domains.ESCRepository.Identifier = Domains.ESCRepository.Identifier;

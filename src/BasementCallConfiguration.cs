@@ -13,8 +13,8 @@ namespace Silver.Configuration
     public class BasementCallConfiguration : ICacheable
     {
         /// <summary>
-        /// Resolves names of the form "BasementCall:Name". Any other name returns null without a
-        /// lookup. When solutionName is null, it is read from SolutionSettings/SolutionName, which
+        /// Resolves names of the form "BasementCall:Name". Any other name, or none, returns null
+        /// without a lookup. When solutionName is null, it is read from SolutionSettings/SolutionName, which
         /// must exist.
         /// </summary>
         public static BasementCallConfiguration GetBasementCallConfiguration(string solutionName, string basementCallName, XmlDocument docSolution)
@@ -23,7 +23,7 @@ namespace Silver.Configuration
             if (solutionName == null)
                 solutionName = docSolution.DocumentElement.SelectSingleNode("SolutionSettings/SolutionName").InnerText;
 
-            if (basementCallName.StartsWith("BasementCall:"))
+            if (basementCallName != null && basementCallName.StartsWith("BasementCall:"))
             {
                 basementCallName = basementCallName.Replace("BasementCall:", "");
 

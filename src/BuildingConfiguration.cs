@@ -223,5 +223,10 @@ namespace Silver.Configuration
         {
             get { return this.reports; }
         }
+
+        public Errors Errors
+        {
+            get { return this.errors; }
+        }
 	}
 }

@@ -246,13 +246,6 @@ namespace Silver.Configuration
 					{
 						isCurrency = true;
 					}
-					else
-					{
-						if (baseInput != null)
-						{
-							maxLength = baseInput.MaxLength;
-						}
-					}
 
 					// minValue and maxValue are child elements read through InnerText, not
 					// attributes. When they are absent they stay null, and they are never

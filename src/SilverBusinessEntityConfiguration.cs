@@ -229,8 +229,9 @@ namespace Silver.Configuration
                     string basementDomain = "";
                     string basementDomainIdentifier = "";
                     // If no mapping has BehaviourIsMain, Find returns null and reading .BaseEntity
-                    // throws. An unknown domain name leaves the identifier empty.
-                    BaseEntityConfiguration bec = Base.BaseEntityMappings.Find(p => (p.BehaviourIsMain)).BaseEntity;
+                    // throws. An unknown domain name leaves the identifier empty. Without a
+                    // BusinessEntity, whose error is recorded above, there is no base entity.
+                    BaseEntityConfiguration bec = Base?.BaseEntityMappings.Find(p => (p.BehaviourIsMain)).BaseEntity;
                     if (bec != null)
                     {
                         basementDomain = bec.Domain;

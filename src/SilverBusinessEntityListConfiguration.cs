@@ -199,7 +199,6 @@ public class SilverBusinessEntityListConfiguration : IRuleSilverBusinessEntityLi
                 foreach (XmlNode xmlNode in nodConfig.SelectNodes("ExcludeProperties/Property"))
                 {
                     SilverBusinessEntityListExcludeProperty property = new(xmlNode);
-                    BusinessEntityPropertyMapping mapping = Base.EntityConfiguration.PropertyMappings.Find(p => p.PropertyName == property.Name);
                     excludeProperties.Add(property);
                 }
 

@@ -122,7 +122,8 @@ namespace Silver.Configuration
         }
         /// <summary>
         /// Example: basePath "p" with parameters a=1 and b=" 2 " gives "p?a=1&amp;b=2". Values are
-        /// trimmed but not URL-encoded, and with no parameters the result is basePath alone.
+        /// trimmed but not URL-encoded, a parameter without a value gives "name=", and with no
+        /// parameters the result is basePath alone.
         /// </summary>
         public string ConstructedUrl
         {
@@ -136,7 +137,7 @@ namespace Silver.Configuration
                         if (pCount == 1)
                             myUrl += "?";
                         else myUrl += "&";
-                        myUrl += myPar.Name + "=" + myPar.Value.Trim();
+                        myUrl += myPar.Name + "=" + myPar.Value?.Trim();
                     }
                 return myUrl;
             }

@@ -64,6 +64,15 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(("Order", "Orders"), (copy.TargetEntityConfiguration.Name, copy.TargetBusinessControllerName));
 			Assert.Equal("CustomerId", Assert.Single(copy.Transformations).TargetProperty);
 			Assert.Single(entity.Methods);
+
+			// A missing BusinessEntity is recorded, not thrown.
+			XmlElement ghost = (XmlElement)Node(controllers, "SilverBusinessEntities/SilverBusinessEntity[@name='Order']").CloneNode(true);
+			ghost.SetAttribute("name", "Ghost");
+			ghost.SetAttribute("businessEntityName", "Nobody");
+			Node(controllers, "SilverBusinessEntities").AppendChild(ghost);
+			SilverBusinessEntityConfiguration orphan = SilverBusinessEntityConfiguration.GetSilverBusinessEntityConfiguration(ghost);
+			Assert.Equal("BusinessEntityConfiguration not found for [@name='Nobody']", Assert.Single(orphan.Errors).Message);
+			Assert.Null(orphan.Base);
 		}
 
 		[Fact]
@@ -95,6 +104,12 @@ namespace Silver.Configuration.Tests
 			Assert.Equal("CanEdit", Assert.Single(list.Base.OptimizedQueries).MethodBasementCall.Function);
 			Assert.Equal("Country", Assert.Single(list.ExcludeProperties).Name);
 			Assert.Empty(new Silver.Configuration.ESE.BusinessEntityListConfiguration().QueryExtensions.OrderBy.Appends);
+
+			// A missing base list is recorded, also for a list that excludes properties.
+			Node(controllers, "SilverBusinessEntities/SilverBusinessEntity[@name='Customer']/MainList/BusinessEntityList/@baseListName").Value = "Missing";
+			SilverBusinessEntityListConfiguration orphan = new SilverBusinessEntityListConfiguration(Node(controllers, "SilverBusinessEntities/SilverBusinessEntity[@name='Customer']/MainList/BusinessEntityList"));
+			Assert.Equal("Referenced BusinessEntityList [@name=Missing] not found in configuration", Assert.Single(orphan.Errors).Message);
+			Assert.Equal("Country", Assert.Single(orphan.ExcludeProperties).Name);
 		}
 
 		[Fact]
@@ -125,12 +140,13 @@ namespace Silver.Configuration.Tests
 		{
 			XmlDocument document = new XmlDocument();
 			document.LoadXml("<Who show='True'><Controllers><Controller uiName='C' controllerName='Customers' active='true'/></Controllers>" +
-				"<NavigateUrl basePath='docs/a' target='_blank'><Parameter name='a' value='1'/><Parameter name='b' value=' 2 '/></NavigateUrl></Who>");
+				"<NavigateUrl basePath='docs/a' target='_blank'><Parameter name='a' value='1'/><Parameter name='b' value=' 2 '/><Parameter name='c'/></NavigateUrl></Who>");
 
 			UrlConstruction url = new UrlConstruction(document.DocumentElement.SelectSingleNode("NavigateUrl"));
 			ControllerReferences references = new ControllerReferences(document.DocumentElement);
 
-			Assert.Equal("docs/a?a=1&b=2", url.ConstructedUrl);
+			Assert.Equal("docs/a?a=1&b=2&c=", url.ConstructedUrl);
+			Assert.StartsWith("Error reading UrlConstructionParameter", Assert.Single(url.Parameters[2].Errors).Message);
 			Assert.True(references.Show);
 			Assert.Equal("Customers", Assert.Single(references.Controllers).ControllerName);
 		}

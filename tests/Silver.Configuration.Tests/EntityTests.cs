@@ -25,6 +25,8 @@ namespace Silver.Configuration.Tests
 			BusinessEntityPropertyMapping name = entity.PropertyMapping("CustomerName");
 			Assert.Equal(("Name", "string", "Name"), (name.Base.BaseEntityPropertyName, name.Base.DataType, name.Label.LabelText));
 			Assert.True(name.Validators.RequiredField);
+			// The entity's own maxLength stands over the base's 80.
+			Assert.Equal(50, name.Input.MaxLength);
 			Assert.Equal("Countries", entity.PropertyMapping("Country").Input.LookUp.Name);
 			Assert.Equal("tblCustomer", Assert.Single(entity.BaseEntityMappings).BaseEntity.Name);
 			BusinessEntityMethod method = Assert.Single(entity.Methods);
@@ -79,17 +81,22 @@ namespace Silver.Configuration.Tests
 		[Fact]
 		public void BaseEntitiesOfTheOtherDomainsTakeTheirSettingsFromTheApplication()
 		{
-			XmlDocument controllers = Sample.LoadControllers(out _);
+			XmlDocument controllers = Sample.LoadControllers(out SilverApplicationConfiguration application);
+			XmlDocumentFragment escDomains = application.ApplicationDocument.CreateDocumentFragment();
+			escDomains.InnerXml = "<ESCRepositoryDomains><ESCRepository identifier='C' oleDBConnectionString='Provider=SQLOLEDB;Data Source=(local);Initial Catalog=ESC' silverEntityServerAddress='http://127.0.0.1:5009/'/></ESCRepositoryDomains>";
+			application.ApplicationDocument.SelectSingleNode("SilverApplication/Solutions/Solution/Domains").AppendChild(escDomains);
 			XmlDocumentFragment baseEntities = controllers.CreateDocumentFragment();
 			baseEntities.InnerXml = "<BaseEntity name='odAccount' domain='OData' version='1' businessObjectName='odBO'><Domain><OData serviceName='Accounts' identifier='OD'/></Domain></BaseEntity>" +
 				"<BaseEntity name='eseAccount' domain='ESE' version='1' businessObjectName='eseBO'><Domain><ESE identifier='E' dataTableName='cicmpy' topicName='Associates'/></Domain></BaseEntity>" +
 				"<BaseEntity name='repAccount' domain='ESERepository' version='1' businessObjectName='repBO'><Domain><ESERepository businessComponentName='Associates' dataTableName='cicmpy' identifier='R'/></Domain></BaseEntity>" +
+				"<BaseEntity name='escAccount' domain='ESCRepository' version='1' businessObjectName='escBO'><Domain><ESCRepository dataTableName='cicmpy' identifier='C'/></Domain></BaseEntity>" +
 				"<BaseEntity name='unknownAccount' domain='ESE' version='1' businessObjectName='eseBO'><Domain><ESE identifier='X' dataTableName='cicmpy' topicName='Associates'/></Domain></BaseEntity>";
 			controllers.DocumentElement["BaseEntities"].AppendChild(baseEntities);
 			XmlDocumentFragment businessObjects = controllers.CreateDocumentFragment();
 			businessObjects.InnerXml = "<BusinessObject name='odBO' domain='OData' version='1'><Domain><OData/></Domain></BusinessObject>" +
 				"<BusinessObject name='eseBO' domain='ESE' version='1'><Domain><ESE/></Domain></BusinessObject>" +
-				"<BusinessObject name='repBO' domain='ESERepository' version='1'><Domain><ESERepository termID='5' businessComponentName='Associates'/></Domain></BusinessObject>";
+				"<BusinessObject name='repBO' domain='ESERepository' version='1'><Domain><ESERepository termID='5' businessComponentName='Associates'/></Domain></BusinessObject>" +
+				"<BusinessObject name='escBO' domain='ESCRepository' version='1'><Domain><ESCRepository termID='6' businessComponentName='Contacts'/></Domain></BusinessObject>";
 			controllers.DocumentElement["BusinessObjects"].AppendChild(businessObjects);
 			BaseEntityConfiguration Load(string name) => new BaseEntityConfiguration(controllers.DocumentElement.SelectSingleNode("BaseEntities/BaseEntity[@name='" + name + "']"));
 
@@ -103,6 +110,12 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(("Provider=SQLOLEDB;Data Source=(local);Initial Catalog=ESE", "http://127.0.0.1:5007/ese"), (ese.Domains.ESE.OleDBConnectionString, ese.Domains.ESE.ServiceURL));
 			Assert.Empty(repository.Errors);
 			Assert.Equal(("Provider=SQLOLEDB;Data Source=(local);Initial Catalog=Repository", "http://127.0.0.1:5008/"), (repository.Domains.ESERepository.OleDBConnectionString, repository.Domains.ESERepository.ServiceAddress));
+			BaseEntityConfiguration escRepository = Load("escAccount");
+			Assert.Empty(escRepository.Errors);
+			Assert.Equal("http://127.0.0.1:5009/", escRepository.Domains.ESCRepository.ServiceAddress);
+			// The business object keeps its own settings beside the injected connection string.
+			BusinessObjectConfigurationDomainESCRepository escObject = ((BusinessObjectConfiguration)BusinessObjectCache.GetCache("Sales").Get("escBO")).Domains.ESCRepository;
+			Assert.Equal((6, "Contacts", "Provider=SQLOLEDB;Data Source=(local);Initial Catalog=ESC"), (escObject.TermID, escObject.BusinessComponentName, escObject.OleDBConnectionString));
 			Assert.Equal("Domain configuration incorrect", Assert.Single(Load("unknownAccount").Errors).Message);
 		}
 

@@ -72,6 +72,7 @@ namespace Silver.Configuration.Tests
 			XmlDocument controllers = Sample.LoadControllers(out _);
 			BuildingConfiguration building = new BuildingConfiguration(Data("Building.xml").DocumentElement);
 
+			Assert.Empty(building.Errors);
 			Assert.Equal(("Main", "1", false), (building.Name, building.Version, building.RestrictTabletMenu));
 			Assert.Equal("/in", building.Reception.InternalUserSecurity.RedirectUrl);
 			Assert.Equal("CopyAction", Assert.Single(Assert.Single(building.Reception.FilterMasks).ToolBarItems).Type);
@@ -91,6 +92,15 @@ namespace Silver.Configuration.Tests
 			Assert.NotNull(room.Who.Controllers[0].Security.MethodBasementCall);
 			Assert.NotNull(building.IndexButtons[0].Security.MethodBasementCall);
 			Assert.NotNull(building.QuickJumps[0].QuickJumps[0].Security.MethodBasementCall);
+
+			// A second floor without its active attribute stops the reading, and says so.
+			XmlDocument broken = Data("Building.xml");
+			XmlElement floor = (XmlElement)broken.SelectSingleNode("//Floors/Floor").CloneNode(true);
+			floor.RemoveAttribute("active");
+			broken.SelectSingleNode("//Floors").AppendChild(floor);
+			BuildingConfiguration partial = new BuildingConfiguration(broken.DocumentElement);
+			Assert.Single(partial.Floors);
+			Assert.StartsWith("Error reading building configuation 'Main'", Assert.Single(partial.Errors).Message);
 		}
 
 		[Fact]
@@ -104,12 +114,18 @@ namespace Silver.Configuration.Tests
 				Reception = new EditModel.Reception { DisplayValue = "Home", Security = new EditModel.ReceptionSecurity { InternalUser = new EditModel.ReceptionUserSecurity { RedirectURL = "/in" } } },
 			};
 
+			XmlDocument controllers = Sample.LoadControllers(out _);
 			BuildingConfiguration building = new BuildingConfiguration(model);
 
 			Assert.Equal(("Edit", "2", "Home"), (building.Name, building.Version, building.Reception.DisplayValue));
 			Assert.Equal(("B", "BasementCall:CanEdit"), (building.IndexButtons[0].UIName, building.IndexButtons[0].Security.Method));
 			Assert.Equal("/in", building.Reception.InternalUserSecurity.RedirectUrl);
 			Assert.Empty(building.Floors);
+
+			// The reception's users carry no method, so enrichment leaves them without a call.
+			building.EnrichConfiguration(new ConfigurationEnricher("Sales", controllers));
+			Assert.Null(building.Reception.InternalUserSecurity.MethodBasementCall);
+			Assert.Equal("CanEdit", building.IndexButtons[0].Security.MethodBasementCall.Function);
 		}
 
 		[Fact]
