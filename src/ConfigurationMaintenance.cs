@@ -177,9 +177,11 @@ namespace Silver.Configuration
                 // The controller is detached before its children are read. Its child nodes stay
                 // reachable through the detached node, so the Main reference is still found. In a
                 // real run, however, the document-wide queries that follow no longer see this
-                // controller.
+                // controller, nor the SilverBusinessEntity definition removed below, so a part
+                // counted there is in use elsewhere from one reference on, not from two.
                 if (!runTest)
                     nodBusinessController.ParentNode.RemoveChild(nodBusinessController);
+                int ownReferences = runTest ? 1 : 0;
 
                 // locate the Main <SilverBusinessEntity> as defined in the current (version of the) <BusinessController>
                 XmlNode nodSilverBusinessEntity = nodBusinessController.SelectSingleNode("SilverBusinessEntities/SilverBusinessEntity[@behaviour='Main']");
@@ -202,7 +204,7 @@ namespace Silver.Configuration
                     }
 
                     // if more than one <BusinessController> is using the Main <SilverBusinessEntity> ...
-                    if (nodList1.Count > 1)
+                    if (nodList1.Count > ownReferences)
                     {
                         // we won't be deleting the corresponding <SilverBusinessEntity>, <BusinessEntityList>, <BusinessEntity>, <BaseEntity>, and <BusinessObject>
                         if (runTest)
@@ -246,7 +248,7 @@ namespace Silver.Configuration
 
                     // This repeats the branch condition above. Dependents of the entity are
                     // examined only when no other controller keeps it as Main.
-                    if (nodList1.Count <= 1)
+                    if (nodList1.Count <= ownReferences)
                     {
                         sBusinessEntityName = nodSilverBusinessEntityDef.Attributes["businessEntityName"].Value;
 
@@ -267,8 +269,8 @@ namespace Silver.Configuration
                         int count4 = list4.Count;
                         // count4 counts the SilverBusinessEntity definitions that point at this
                         // BusinessEntity. In a real run the definition removed above is no longer
-                        // counted, so 1 still means another one exists.
-                        if (count4 > 1)
+                        // counted, so 1 already means another one exists.
+                        if (count4 > ownReferences)
                         {
                             if (runTest)
                                 result = result + " The main BusinessEntity <b>" + sBusinessEntityName + "</b> is in use within other SilverBusinessEntities and will not be removed.<br/><br/>";
@@ -288,7 +290,7 @@ namespace Silver.Configuration
                         }
                         // Lists, CopyActions, the BaseEntity and the BusinessObject are handled
                         // only when the BusinessEntity itself is not shared.
-                        if (count4 <= 1)
+                        if (count4 <= ownReferences)
                         {
                             // locate lists associated with the BusinessEntity
                             XmlNodeList nodBusinessEntityListList = configDoc.DocumentElement.SelectNodes("BusinessEntityLists/BusinessEntityList[@businessEntityName='" + sBusinessEntityName + "']");
@@ -630,12 +632,28 @@ namespace Silver.Configuration
             return result;
         }
 
-        /// <summary>
-        /// Always returns false and leaves the document unchanged.
-        /// </summary>
         public bool CopyBusinessController(XmlDocument configDoc, String businessControllerName, String newBusinessControllerName)
         {
             bool result = false;
+
+            // locate the <BusinessController> definition
+            XmlNode nodBusinessController = configDoc.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='" + businessControllerName + "']");
+            if (nodBusinessController == null)
+            {
+                errors.Add(new Error("BusinessController named [" + businessControllerName + "] not found"));
+            }
+            else if (configDoc.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='" + newBusinessControllerName + "']") != null)
+            {
+                errors.Add(new Error("A BusinessController named [" + newBusinessControllerName + "] is already present in current solution"));
+            }
+            else
+            {
+                // Deep copy, inserted directly after the original.
+                XmlNode nodBusinessControllerCopy = nodBusinessController.CloneNode(true);
+                nodBusinessControllerCopy.Attributes["name"].Value = newBusinessControllerName;
+                nodBusinessController.ParentNode.InsertAfter(nodBusinessControllerCopy, nodBusinessController);
+                result = true;
+            }
 
             return result;
           
@@ -810,15 +828,13 @@ namespace Silver.Configuration
                 XmlNodeList nodMatrixListxLists = configDoc.DocumentElement.SelectNodes("SilverBusinessEntities/SilverBusinessEntity/MatrixLists/MatrixList[@xList='" + oldName + "']");
                 foreach (XmlNode nodMatrixxListRef in nodMatrixListxLists)
                 {
-                    // A MatrixList that matches on xList or yList has its name attribute
-                    // overwritten, while the xList and yList values themselves keep oldName.
-                    nodMatrixxListRef.Attributes["name"].Value = newName;
+                    nodMatrixxListRef.Attributes["xList"].Value = newName;
                 }
 
                 XmlNodeList nodMatrixListyLists = configDoc.DocumentElement.SelectNodes("SilverBusinessEntities/SilverBusinessEntity/MatrixLists/MatrixList[@yList='" + oldName + "']");
                 foreach (XmlNode nodMatrixyListRef in nodMatrixListyLists)
                 {
-                    nodMatrixyListRef.Attributes["name"].Value = newName;
+                    nodMatrixyListRef.Attributes["yList"].Value = newName;
                 }
 
                 result = true;

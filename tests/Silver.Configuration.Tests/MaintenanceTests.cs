@@ -49,6 +49,28 @@ namespace Silver.Configuration.Tests
 				"BusinessEntities/BusinessEntity[@name='Customer'] | BusinessEntityLists/BusinessEntityList[@name='CustomerList'] | CopyActions/CopyAction | " +
 				"BaseEntities/BaseEntity[@name='tblCustomer'] | BusinessObjects/BusinessObject[@name='CustomerBO']"));
 			Assert.Equal(1, Count(document, "BusinessControllers/BusinessController"));
+
+			// A second controller keeps the main SilverBusinessEntity, and so all beneath it.
+			XmlDocument sharedEntity = Controllers();
+			XmlElement desk = (XmlElement)sharedEntity.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='Customers']").CloneNode(true);
+			desk.SetAttribute("name", "CustomerDesk");
+			sharedEntity.DocumentElement["BusinessControllers"].AppendChild(desk);
+			Assert.Contains("<b>Customer</b> is in use in other BusinessControllers and will not be removed", maintenance.DeleteBusinessControllerAll(sharedEntity, "Customers", true));
+			Assert.Contains("<b>Customer</b> is in use in other BusinessControllers and was not removed", maintenance.DeleteBusinessControllerAll(sharedEntity, "Customers", false));
+			Assert.Equal(new[] { "CustomerDesk", "Orders" }, sharedEntity.DocumentElement.SelectNodes("BusinessControllers/BusinessController/@name").Cast<XmlNode>().Select(name => name.Value).OrderBy(name => name));
+			Assert.Equal(Controllers().DocumentElement["BusinessEntities"].OuterXml, sharedEntity.DocumentElement["BusinessEntities"].OuterXml);
+			Assert.Equal(1, Count(sharedEntity, "SilverBusinessEntities/SilverBusinessEntity[@name='Customer']"));
+
+			// A second SilverBusinessEntity keeps the BusinessEntity with its lists, copy action, base entity and business object.
+			XmlDocument sharedBusinessEntity = Controllers();
+			XmlElement client = (XmlElement)sharedBusinessEntity.DocumentElement.SelectSingleNode("SilverBusinessEntities/SilverBusinessEntity[@name='Customer']").CloneNode(true);
+			client.SetAttribute("name", "Client");
+			sharedBusinessEntity.DocumentElement["SilverBusinessEntities"].AppendChild(client);
+			Assert.Contains("<b>Customer</b> is in use within other SilverBusinessEntities and will not be removed", maintenance.DeleteBusinessControllerAll(sharedBusinessEntity, "Customers", true));
+			Assert.Contains("<b>Customer</b> is in use within other SilverBusinessEntities and was not removed", maintenance.DeleteBusinessControllerAll(sharedBusinessEntity, "Customers", false));
+			Assert.Equal(0, Count(sharedBusinessEntity, "SilverBusinessEntities/SilverBusinessEntity[@name='Customer']"));
+			Assert.Equal(5, Count(sharedBusinessEntity, "BusinessEntities/BusinessEntity[@name='Customer'] | BusinessEntityLists/BusinessEntityList[@name='CustomerList'] | CopyActions/CopyAction | " +
+				"BaseEntities/BaseEntity[@name='tblCustomer'] | BusinessObjects/BusinessObject[@name='CustomerBO']"));
 		}
 
 		[Fact]
@@ -88,6 +110,9 @@ namespace Silver.Configuration.Tests
 		{
 			XmlDocument document = Controllers();
 			ConfigurationMaintenance maintenance = new ConfigurationMaintenance();
+			XmlDocumentFragment matrix = document.CreateDocumentFragment();
+			matrix.InnerXml = "<MatrixLists><MatrixList name='Grid' xList='OrderList' yList='InvoiceList'/><MatrixList name='Pivot' xList='InvoiceList' yList='OrderList'/></MatrixLists>";
+			document.DocumentElement.SelectSingleNode("SilverBusinessEntities/SilverBusinessEntity[@name='Order']").AppendChild(matrix);
 
 			Assert.True(maintenance.CopyBusinessEntity(document, "Customer", "Client"));
 			Assert.True(maintenance.CopyLookUp(document, "Countries", "Lands"));
@@ -96,10 +121,13 @@ namespace Silver.Configuration.Tests
 			Assert.True(maintenance.PromoteBusinessEntityToBusinessController(document, "Invoice", "Invoices"));
 			Assert.True(maintenance.CreateBasicBusinessControllerVersion(document, "Orders", "OrderLite", "OrderLiteList"));
 			Assert.True(maintenance.BusinessEntityAddElement(document, "Order", "Methods"));
-			Assert.False(maintenance.CopyBusinessController(document, "Customers", "Clients"));
+			Assert.True(maintenance.CopyBusinessController(document, "Customers", "Clients"));
 
 			Assert.Equal(2, Count(document, "BusinessEntities/BusinessEntity[@name='Client'] | LookUps/LookUp[@name='Lands']"));
 			Assert.Equal(1, Count(document, "BusinessEntityLists/BusinessEntityList[@name='OrderOverview']"));
+			ConfigurationHelper helper = new ConfigurationHelper(document);
+			Assert.Equal(("OrderOverview", "OrderOverview"), (helper.GetMatrixListNode("Order", "Grid").Attributes["xList"].Value, helper.GetMatrixListNode("Order", "Pivot").Attributes["yList"].Value));
+			Assert.Equal("Customer", document.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='Clients']/SilverBusinessEntities/SilverBusinessEntity/@name").Value);
 			Assert.Equal(2, Count(document, "BusinessEntities/BusinessEntity/BaseEntity[@name='tblSalesOrder']"));
 			Assert.Equal("Invoice", document.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='Invoices']/SilverBusinessEntities/SilverBusinessEntity/@name").Value);
 			// The derived version keeps only key, list and search properties of its main base entity.
@@ -108,7 +136,11 @@ namespace Silver.Configuration.Tests
 
 			Assert.False(maintenance.RenameBaseEntity(document, "tblCustomer", "OrderLite"));
 			Assert.False(maintenance.PromoteBusinessEntityToBusinessController(document, "Order", "Customers"));
+			Assert.False(maintenance.CopyBusinessController(document, "Nobody", "Others"));
+			Assert.False(maintenance.CopyBusinessController(document, "Customers", "Orders"));
 			Assert.Equal("BaseEntity by name [OrderLite] already exists", maintenance.Errors[0].Message);
+			Assert.Equal(new[] { "BusinessController named [Nobody] not found", "A BusinessController named [Orders] is already present in current solution" },
+				maintenance.Errors.Skip(2).Select(error => error.Message));
 		}
 
 		[Fact]
