@@ -199,8 +199,7 @@ namespace System.Data.OleDb
 				schema.Columns.Add("IsReadOnly", typeof(bool));
 			foreach (DataRow row in schema.Rows)
 			{
-				string declared = DeclaredType(row["BaseTableName"]?.ToString(), row["BaseColumnName"]?.ToString() ?? row["ColumnName"].ToString())
-					?? row["DataTypeName"]?.ToString() ?? "";
+				string declared = DeclaredType(connection, row) ?? row["DataTypeName"]?.ToString() ?? "";
 				Type type = ClrType(declared);
 				row["DataType"] = type;
 				Match size = Regex.Match(declared, @"\(\s*(\d+)");
@@ -220,15 +219,31 @@ namespace System.Data.OleDb
 			reader.Dispose();
 		}
 
-		private string DeclaredType(string table, string column)
+		/// <summary>
+		/// The declared type of the table column behind a row of SQLite's schema table; null for a
+		/// column that is no table column.
+		/// </summary>
+		internal static string DeclaredType(SqliteConnection connection, DataRow column)
 		{
+			string table = column["BaseTableName"]?.ToString();
 			if (string.IsNullOrEmpty(table))
 				return null;
 			using SqliteCommand command = connection.CreateCommand();
 			command.CommandText = "SELECT type FROM pragma_table_info(@table) WHERE name = @column";
 			command.Parameters.AddWithValue("@table", table);
-			command.Parameters.AddWithValue("@column", column);
+			command.Parameters.AddWithValue("@column", column["BaseColumnName"]?.ToString() ?? column["ColumnName"].ToString());
 			return command.ExecuteScalar() as string;
+		}
+
+		/// <summary>
+		/// The type SQLite gives back for the values of a declared column type.
+		/// </summary>
+		internal static Type StoredType(string declared)
+		{
+			Type type = ClrType(declared);
+			if (type == typeof(Guid) || type == typeof(DateTime)) return typeof(string);
+			if (type == typeof(double) || type == typeof(string) || type == typeof(byte[])) return type;
+			return typeof(long);
 		}
 
 		private static Type ClrType(string declared)
@@ -259,12 +274,14 @@ namespace System.Data.OleDb
 
 		/// <summary>
 		/// Adds one table, "Table", with the rows of the query; a column takes the type of its first
-		/// value that is not null.
+		/// value that is not null, else that of its declared type, so that a column typed in one
+		/// result and empty in another gets one type in both; a column of neither is a string.
 		/// </summary>
 		public int Fill(DataSet dataSet)
 		{
 			using SqliteCommand sqlite = command.CreateSqliteCommand();
 			using SqliteDataReader reader = sqlite.ExecuteReader();
+			DataTable schema = reader.GetSchemaTable();
 			List<object[]> rows = new List<object[]>();
 			while (reader.Read())
 			{
@@ -276,7 +293,8 @@ namespace System.Data.OleDb
 			for (int column = 0; column < reader.FieldCount; column++)
 			{
 				object first = rows.Select(values => values[column]).FirstOrDefault(value => value != DBNull.Value);
-				table.Columns.Add(reader.GetName(column), first?.GetType() ?? typeof(string));
+				string declared = first == null ? OleDbDataReader.DeclaredType(sqlite.Connection, schema.Rows[column]) : null;
+				table.Columns.Add(reader.GetName(column), first?.GetType() ?? (declared == null ? typeof(string) : OleDbDataReader.StoredType(declared)));
 			}
 			foreach (object[] values in rows)
 				table.Rows.Add(values);

@@ -81,8 +81,9 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(new[] { "Associates_cicmpy", "Associates_Items" }, Column(reader.ReadESETopics(connectionString, 1, false), "BaseEntityName"));
 
 			DataTable topic = reader.ReadESETopic(connectionString, "a0000000-0000-0000-0000-000000000001", "Associates");
-			// Associates also gets its extra properties.
+			// Associates also gets its extra properties, though only the extra one has a BrowseID.
 			Assert.Equal(new[] { "ID", "Name", "CustomerType" }, Column(topic, "PropertyName"));
+			Assert.Equal(new[] { "", "", "7" }, Column(topic, "BrowseID"));
 			Assert.Equal(new[] { "True", "False", "False" }, Column(topic, "IsKey"));
 			Assert.Equal("Name", topic.Rows[1]["LabelText"]);
 			Assert.Equal("string", topic.Rows[1]["DataType"]);

@@ -26,7 +26,7 @@ INSERT INTO EbcPropTypes VALUES (1, 0, 60, 0, 0, 0, 0), (2, 1, 10, 0, 0, 1, 0);
 INSERT INTO EbcProps VALUES
   (1, 'c0000000-0000-0000-0000-000000000001', 'ID', 'Identifier', NULL, 100, NULL, NULL, 2, 1),
   (2, 'c0000000-0000-0000-0000-000000000001', 'Name', 'Account name', 'Name', 101, NULL, NULL, 1, 1),
-  (3, 'c0000000-0000-0000-0000-000000000001', 'CustomerType', 'Type', 'Type', 102, NULL, NULL, 1, 0),
+  (3, 'c0000000-0000-0000-0000-000000000001', 'CustomerType', 'Type', 'Type', 102, 7, NULL, 1, 0),
   (4, 'c0000000-0000-0000-0000-000000000003', 'Code', 'Item code', 'Code', 103, NULL, NULL, 1, 1);
 INSERT INTO EbcPropRelations VALUES
   (1, 'a0000000-0000-0000-0000-000000000001', 1, 'cmp_wwn', 0, 1),
