@@ -32,18 +32,18 @@ namespace Silver.Configuration
                     ConfigurationFileReferences configurationFileReferences = new ConfigurationFileReferences(applicationDirectory);
                     silverConfigurationDocument.Load(System.IO.Path.Combine(applicationDirectory, "Xml", configurationFileReferences.BusinessControllersConfigurationFile));
 
-                    XmlNode reqBusinessEntityListNode = reqNode.SelectSingleNode("BusinessEntityList");
-                    if (reqBusinessEntityListNode != null)
+                    // Every item of each kind is answered: the client gathers all that it misses
+                    // into one request.
+                    foreach (XmlNode reqBusinessEntityListNode in reqNode.SelectNodes("BusinessEntityList"))
                     {
                         XmlNode rspBusinessEntityListNode = responseDocument.CreateElement("BusinessEntityList");
                         // The new element on the line above is never appended; the list's result
                         // goes under Response/BusinessEntityLists instead.
                         GetBusinessEntityListConfiguration(reqBusinessEntityListNode.Attributes["name"].Value, reqBusinessEntityListNode.Attributes["version"].Value, responseDocument.DocumentElement.SelectSingleNode("Response"));
-                        // An entity or base entities nested in a list request are answered as
-                        // well, each in its own group under Response, beside the list rather than
-                        // inside it.
-                        XmlNode reqBusinessEntityNode = reqBusinessEntityListNode.SelectSingleNode("Configuration/BusinessEntity");
-                        if (reqBusinessEntityNode != null)
+                        // Entities, base entities and business objects nested in a list request
+                        // are answered as well, each in its own group under Response, beside the
+                        // list rather than inside it.
+                        foreach (XmlNode reqBusinessEntityNode in reqBusinessEntityListNode.SelectNodes("Configuration/BusinessEntity"))
                         {
                             GetBusinessEntityConfiguration(reqBusinessEntityNode.Attributes["name"].Value, reqBusinessEntityNode.Attributes["version"].Value, responseDocument.DocumentElement.SelectSingleNode("Response"));
                         }
@@ -52,17 +52,19 @@ namespace Silver.Configuration
                         {
                             GetBaseEntityConfiguration(reqBaseEntityNode.Attributes["name"].Value, reqBaseEntityNode.Attributes["domain"].Value, reqBaseEntityNode.Attributes["version"].Value, responseDocument.DocumentElement.SelectSingleNode("Response"));
                         }
+                        foreach (XmlNode reqBusinessObjectNode in reqBusinessEntityListNode.SelectNodes("Configuration/BusinessObjects/BusinessObject"))
+                        {
+                            GetBusinessObjectConfiguration(reqBusinessObjectNode.Attributes["name"].Value, reqBusinessObjectNode.Attributes["domain"].Value, responseDocument.DocumentElement.SelectSingleNode("Response"));
+                        }
                     }
                     // These top-level BusinessEntity and BaseEntity checks are independent of the
                     // list branch, so one request can ask for a list, an entity and a base entity
                     // together.
-                    XmlNode reqBusinessEntityNode2 = reqNode.SelectSingleNode("BusinessEntity");
-                    if (reqBusinessEntityNode2 != null)
+                    foreach (XmlNode reqBusinessEntityNode2 in reqNode.SelectNodes("BusinessEntity"))
                     {
                         GetBusinessEntityConfiguration(reqBusinessEntityNode2.Attributes["name"].Value, reqBusinessEntityNode2.Attributes["version"].Value, responseDocument.DocumentElement.SelectSingleNode("Response"));
                     }
-                    XmlNode reqBaseEntityNode2 = reqNode.SelectSingleNode("BaseEntity");
-                    if (reqBaseEntityNode2 != null)
+                    foreach (XmlNode reqBaseEntityNode2 in reqNode.SelectNodes("BaseEntity"))
                     {
                         GetBaseEntityConfiguration(reqBaseEntityNode2.Attributes["name"].Value, reqBaseEntityNode2.Attributes["domain"].Value, reqBaseEntityNode2.Attributes["version"].Value, responseDocument.DocumentElement.SelectSingleNode("Response"));
                     }
