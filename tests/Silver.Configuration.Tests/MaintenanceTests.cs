@@ -50,24 +50,33 @@ namespace Silver.Configuration.Tests
 				"BaseEntities/BaseEntity[@name='tblCustomer'] | BusinessObjects/BusinessObject[@name='CustomerBO']"));
 			Assert.Equal(1, Count(document, "BusinessControllers/BusinessController"));
 
+			// A copy of the part at path under another name, in a fresh document.
+			XmlDocument WithCopy(string path, string name)
+			{
+				XmlDocument copy = Controllers();
+				XmlElement original = (XmlElement)copy.DocumentElement.SelectSingleNode(path);
+				XmlElement twin = (XmlElement)original.CloneNode(true);
+				twin.SetAttribute("name", name);
+				original.ParentNode.AppendChild(twin);
+				return copy;
+			}
+			// The real run keeps what the test run says it keeps.
+			void Keeps(XmlDocument shared, string part)
+			{
+				Assert.Contains(part + " will not be removed", maintenance.DeleteBusinessControllerAll(shared, "Customers", true));
+				Assert.Contains(part + " was not removed", maintenance.DeleteBusinessControllerAll(shared, "Customers", false));
+			}
+
 			// A second controller keeps the main SilverBusinessEntity, and so all beneath it.
-			XmlDocument sharedEntity = Controllers();
-			XmlElement desk = (XmlElement)sharedEntity.DocumentElement.SelectSingleNode("BusinessControllers/BusinessController[@name='Customers']").CloneNode(true);
-			desk.SetAttribute("name", "CustomerDesk");
-			sharedEntity.DocumentElement["BusinessControllers"].AppendChild(desk);
-			Assert.Contains("<b>Customer</b> is in use in other BusinessControllers and will not be removed", maintenance.DeleteBusinessControllerAll(sharedEntity, "Customers", true));
-			Assert.Contains("<b>Customer</b> is in use in other BusinessControllers and was not removed", maintenance.DeleteBusinessControllerAll(sharedEntity, "Customers", false));
+			XmlDocument sharedEntity = WithCopy("BusinessControllers/BusinessController[@name='Customers']", "CustomerDesk");
+			Keeps(sharedEntity, "<b>Customer</b> is in use in other BusinessControllers and");
 			Assert.Equal(new[] { "CustomerDesk", "Orders" }, sharedEntity.DocumentElement.SelectNodes("BusinessControllers/BusinessController/@name").Cast<XmlNode>().Select(name => name.Value).OrderBy(name => name));
 			Assert.Equal(Controllers().DocumentElement["BusinessEntities"].OuterXml, sharedEntity.DocumentElement["BusinessEntities"].OuterXml);
 			Assert.Equal(1, Count(sharedEntity, "SilverBusinessEntities/SilverBusinessEntity[@name='Customer']"));
 
 			// A second SilverBusinessEntity keeps the BusinessEntity with its lists, copy action, base entity and business object.
-			XmlDocument sharedBusinessEntity = Controllers();
-			XmlElement client = (XmlElement)sharedBusinessEntity.DocumentElement.SelectSingleNode("SilverBusinessEntities/SilverBusinessEntity[@name='Customer']").CloneNode(true);
-			client.SetAttribute("name", "Client");
-			sharedBusinessEntity.DocumentElement["SilverBusinessEntities"].AppendChild(client);
-			Assert.Contains("<b>Customer</b> is in use within other SilverBusinessEntities and will not be removed", maintenance.DeleteBusinessControllerAll(sharedBusinessEntity, "Customers", true));
-			Assert.Contains("<b>Customer</b> is in use within other SilverBusinessEntities and was not removed", maintenance.DeleteBusinessControllerAll(sharedBusinessEntity, "Customers", false));
+			XmlDocument sharedBusinessEntity = WithCopy("SilverBusinessEntities/SilverBusinessEntity[@name='Customer']", "Client");
+			Keeps(sharedBusinessEntity, "<b>Customer</b> is in use within other SilverBusinessEntities and");
 			Assert.Equal(0, Count(sharedBusinessEntity, "SilverBusinessEntities/SilverBusinessEntity[@name='Customer']"));
 			Assert.Equal(5, Count(sharedBusinessEntity, "BusinessEntities/BusinessEntity[@name='Customer'] | BusinessEntityLists/BusinessEntityList[@name='CustomerList'] | CopyActions/CopyAction | " +
 				"BaseEntities/BaseEntity[@name='tblCustomer'] | BusinessObjects/BusinessObject[@name='CustomerBO']"));
