@@ -14,8 +14,8 @@ namespace Silver.Configuration
     {
         /// <summary>
         /// Resolves names of the form "BasementCall:Name". Any other name, or none, returns null
-        /// without a lookup. When solutionName is null, it is read from SolutionSettings/SolutionName, which
-        /// must exist.
+        /// without a lookup. When solutionName is null, it is read from
+        /// SolutionSettings/SolutionName, which must exist.
         /// </summary>
         public static BasementCallConfiguration GetBasementCallConfiguration(string solutionName, string basementCallName, XmlDocument docSolution)
         {
