@@ -225,8 +225,9 @@ namespace Silver.Configuration
 
         /// <summary>
         /// Builds a new Solution element. Optional attributes are written only when they differ
-        /// from their defaults: solutionID and silverTheme when non-empty, and active only when
-        /// false. This mirrors what the XmlNode constructor assumes when an attribute is absent.
+        /// from their defaults: solutionID, portalLogo and silverTheme when non-empty, and active
+        /// only when false. This mirrors what the XmlNode constructor assumes when an attribute is
+        /// absent.
         /// </summary>
         public XmlNode CreateNode(XmlDocument docApplication)
         {
@@ -239,6 +240,12 @@ namespace Silver.Configuration
                 XmlAttribute attSolutionID = docApplication.CreateAttribute("solutionID");
                 attSolutionID.Value = solutionID;
                 nodSolution.Attributes.Append(attSolutionID);
+            }
+            if (portalLogo.Length > 0)
+            {
+                XmlAttribute attPortalLogo = docApplication.CreateAttribute("portalLogo");
+                attPortalLogo.Value = portalLogo;
+                nodSolution.Attributes.Append(attPortalLogo);
             }
             XmlAttribute attVersion = docApplication.CreateAttribute("version");
             attVersion.Value = version;

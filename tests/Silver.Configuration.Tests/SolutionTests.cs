@@ -14,11 +14,12 @@ namespace Silver.Configuration.Tests
 			SilverSolutionConfiguration solution = application.Solutions[0];
 			// Authorizations are only written under a solution ID.
 			solution.ID = "S-1";
+			solution.PortalLogo = "orbit.png";
 
 			XmlDocument document = new XmlDocument();
 			SilverSolutionConfiguration copy = new SilverSolutionConfiguration(solution.CreateNode(document), application.ApplicationPath);
 
-			Assert.Equal(("Sales", "1.0", "Blue"), (copy.Name, copy.Version, copy.SilverThemeName));
+			Assert.Equal(("Sales", "1.0", "Blue", "orbit.png"), (copy.Name, copy.Version, copy.SilverThemeName, copy.PortalLogo));
 			Assert.Equal(new[] { "Main" }, copy.Domains.OleDB.Select(domain => domain.Identifier));
 			Assert.Equal(new[] { "OData OD", "ExactOnline EOL" }, copy.Domains.OData.Select(domain => domain.ODataType + " " + domain.Identifier));
 			Assert.Equal("123", ((SilverSolutionDomainExactOnline)copy.Domains.OData[1]).Division);
