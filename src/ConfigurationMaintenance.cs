@@ -1424,8 +1424,7 @@ namespace Silver.Configuration
         {
             bool result = false;
 
-            // Only dataSourceName is compared. The identifier parameter is not used in the query.
-            XmlNodeList nodListLookUp = configDoc.DocumentElement.SelectNodes("LookUps/LookUp/Domain/OleDB[@dataSourceName='" + tableName + "']");
+            XmlNodeList nodListLookUp = configDoc.DocumentElement.SelectNodes("LookUps/LookUp/Domain/OleDB[@dataSourceName='" + tableName + "' and @identifier='" + identifier + "']");
             if (nodListLookUp != null)
                 if (nodListLookUp.Count > 0)
                     result = true;
@@ -1502,9 +1501,9 @@ namespace Silver.Configuration
 
                 foreach (XmlNode nodFindbaseEtities in nodListExisitngBaseEntity)
                 {
-                    // A matching entity whose Domain/OleDB node has no oleDBIdentifier attribute
-                    // throws here. When several entities match, the last match is used.
-                    if (nodFindbaseEtities.SelectSingleNode("Domain/OleDB").Attributes["oleDBIdentifier"].Value == identifier)
+                    // An entity of another domain, or without an oleDBIdentifier, is passed over.
+                    // When several entities match, the last match is used.
+                    if (nodFindbaseEtities.SelectSingleNode("Domain/OleDB")?.Attributes["oleDBIdentifier"]?.Value == identifier)
                     {
                         nodBaseEntity = nodFindbaseEtities;
                     }
@@ -1799,9 +1798,8 @@ namespace Silver.Configuration
 
         public static String EntityVersion()
         {
-            // The "hh" format is a 12-hour clock with no AM/PM marker, so 09:00 and 21:00 give the
-            // same value. The result is local time, for example 20240105.093015.
-            return DateTime.Now.ToString("yyyyMMdd.hhmmss");
+            // The result is local time on a 24-hour clock, for example 20240105.213015.
+            return DateTime.Now.ToString("yyyyMMdd.HHmmss");
 
         }
 

@@ -23,7 +23,7 @@ namespace Silver.Configuration
         {
             try
             {
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
 
                 // Only user tables ('U') and views ('V') owned by uid 1 are listed, by name.
                 // Objects owned by other users are not listed.
@@ -52,7 +52,7 @@ namespace Silver.Configuration
                 //--------- SQLBase ------------
                 string query = "SELECT NAME AS name, SNUM AS id, 'U' AS type, NULL AS crdate";
                 query += " FROM systables WHERE Type IN ('T','V') AND System = 'N' AND name NOT LIKE 'SYS%' ORDER BY NAME";
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
                 DataSet dataset = new DataSet("Topic");
                 OleDbCommand command = new OleDbCommand(query, connection);
                 connection.Open();
@@ -71,7 +71,7 @@ namespace Silver.Configuration
 
         public DataTable ReadOleDBTopicsMSACCESSJet40(string oleDBConnectionString)
         {
-            OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+            using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
 
             connection.Open();
             System.Data.DataTable schemaTable = new DataTable();
@@ -120,7 +120,7 @@ namespace Silver.Configuration
                 if (oleDBType == "MSSQLSERVER" || oleDBType == "MSACCESS")
                     command.CommandText = "SELECT TOP 1 * FROM [" + topicName?.Replace("]", "]]") + "]";
                 else
-                    command.CommandText = "SELECT * FROM " + topicName;
+                    command.CommandText = "SELECT * FROM \"" + topicName?.Replace("\"", "\"\"") + "\"";
 
                 DataTable schema;
                 OleDbDataReader reader;
@@ -241,7 +241,7 @@ namespace Silver.Configuration
         {
             try
             {
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
 
                 string query = "SELECT ubc.GroupID, ubc.GroupName, ";
                 query += " ubc.BusinessComponent, ubc.Description, ubc.MultiDataComponent, ";
@@ -422,14 +422,13 @@ namespace Silver.Configuration
 
         /// <summary>
         /// This shared helper returns an empty table carrying dataSetName on any error, so a
-        /// failure looks the same as a query with no rows. The connection is not closed when an
-        /// exception occurs.
+        /// failure looks the same as a query with no rows. The connection is disposed either way.
         /// </summary>
         private DataTable ReadDataSet(string oleDBConnectionString, string query, string dataSetName)
         {
             try
             {
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
                 DataSet dataset = new DataSet(dataSetName);
                 OleDbCommand command = new OleDbCommand(query, connection);
                 connection.Open();
@@ -482,7 +481,7 @@ namespace Silver.Configuration
         {
             try
             {
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
 
                 string query = "SELECT \nRTRIM(Props.PropName) AS PropertyName, \n";
                 // TableName and ColumnName are fixed in the query text for the two Associates
@@ -541,8 +540,7 @@ namespace Silver.Configuration
                 connection.Close();
 
                 // Merge is skipped when the extra query finds nothing. If this method fails, it
-                // returns an empty table instead of the original tblProperties, so the base rows
-                // are lost for that call.
+                // returns the rows already read.
                 if (dataset.Tables[0].Rows.Count > 0)
                 {
                     tblProperties.Merge(dataset.Tables[0]);
@@ -552,7 +550,7 @@ namespace Silver.Configuration
             }
             catch (Exception)
             {
-                return new System.Data.DataTable("Topic");
+                return tblProperties;
             }
         }
 
@@ -560,7 +558,7 @@ namespace Silver.Configuration
         {
             try
             {
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
 
                 string query = "SELECT\n";
                 query += "RTRIM(Props.PropName) AS PropertyName, \n";
@@ -637,7 +635,7 @@ namespace Silver.Configuration
         {
             try
             {
-                OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+                using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
 
                 string query = "SELECT\n";
                 query += "RTRIM(Props.PropName) AS PropertyName, \n";
@@ -730,7 +728,7 @@ namespace Silver.Configuration
         public DataTable ReadESCRepositoryTopics(string oleDBConnectionString)
         {
 
-            OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+            using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
             // Only main relations (type 0) are joined here, with no Enabled check. Repository
             // metadata components (the DD* and ER* names) are excluded. Errors are not caught, so
             // connection or query failures reach the caller.
@@ -756,7 +754,7 @@ namespace Silver.Configuration
         public DataTable ReadESCRepositoryTopic(string oleDBConnectionString, string topicName)
         {
 
-            OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+            using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
             // Properties come only from enabled type 0 relations. A property is listed once as a
             // key, or only when no key relation exists for the same property. This keeps duplicate
             // key and non-key rows of one property apart.
@@ -786,7 +784,7 @@ namespace Silver.Configuration
 
         public DataTable ReadESERepositoryTopics(string oleDBConnectionString)
         {
-            OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+            using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
             string query = "SELECT bc.GroupID , EbcGroups.GroupName, bc.ComponentTypeID, bc.ComponentName, bc.Description, dc.BaseTable FROM EbcComponents bc INNER JOIN EbcGroups ON EbcGroups.GroupID = bc.GroupID INNER JOIN EbcComponentRelations cr ON cr.CompId1 = bc.CompId AND cr.CompRelationTypeId in (0,2) AND cr.Enabled = 1";
             query += " INNER JOIN EbcComponents dc ON dc.CompID = cr.CompId2 WHERE bc.ComponentTypeID = 0 and dc.ComponentTypeID = 2 ";
             // A type 2 relation row is dropped when the business component also has some type 0
@@ -808,7 +806,7 @@ namespace Silver.Configuration
 
         public DataTable ReadESERepositoryTopic(string oleDBConnectionString, string topicName)
         {
-            OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
+            using OleDbConnection connection = new OleDbConnection(oleDBConnectionString);
             string query = "SELECT Props.PropName AS BusinessComponentPropertyName, ";
             query += " dc.BaseTable as TableName, propRelation.PropName AS ColumnName, ";
             query += " Props.Description, Props.Caption, Props.CaptionTermID AS TermID, Props.BrowseID, 0 AS ReadOnly,";

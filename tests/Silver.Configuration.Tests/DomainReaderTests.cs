@@ -50,6 +50,7 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(new[] { "System.Int32", "System.String", "System.Boolean", "System.DateTime", "System.Double", "System.Byte[]" }, Column(columns, "DataType"));
 			Assert.Equal("50", columns.Rows[1]["ColumnSize"]);
 			Assert.Equal(columns.Rows.Count, reader.ReadTopic(connectionString, "SQLITE", "Customers").Rows.Count);
+			Assert.Equal(new[] { "Id", "Quantity" }, Column(reader.ReadTopic(connectionString, "SQLITE", "Order Lines"), "ColumnName"));
 		}
 
 		[Fact]
@@ -58,10 +59,12 @@ namespace Silver.Configuration.Tests
 			XmlDocument document = new XmlDocument();
 			document.Load(Sample.Xml(Sample.ExampleApp, "Sales.xml"));
 			ConfigurationMaintenance maintenance = new ConfigurationMaintenance();
+			// A base entity of another domain under the same name is passed over.
+			document.DocumentElement.SelectSingleNode("BaseEntities").InnerXml += "<BaseEntity name='tblCustomers' domain='ESE'><Domain><ESE/></Domain></BaseEntity>";
 
 			Assert.True(maintenance.CreateBaseEntityFromOleDBTopic(document, "MSSQLSERVER", connectionString, "Main", "Customers", "tblCustomers"));
 
-			XmlNode baseEntity = document.DocumentElement.SelectSingleNode("BaseEntities/BaseEntity[@name='tblCustomers']");
+			XmlNode baseEntity = document.DocumentElement.SelectSingleNode("BaseEntities/BaseEntity[@name='tblCustomers' and @domain='OleDB']");
 			Assert.Equal("true", baseEntity.SelectSingleNode("Properties/Property[@baseEntityPropertyName='Id']/@primaryKey").Value);
 			Assert.Equal(new[] { "int", "string", "int", "datetime", "float", "oledbimage" },
 				baseEntity.SelectNodes("Properties/Property/@dataType").Cast<XmlNode>().Select(type => type.Value));

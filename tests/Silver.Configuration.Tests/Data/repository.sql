@@ -1,7 +1,8 @@
--- A small database for the OLE DB stand-in: one user table, the ESE repository tables and the
+-- A small database for the OLE DB stand-in: two user tables, the ESE repository tables and the
 -- SQL Server / SQLBase catalogue views over SQLite's own catalogue.
 CREATE TABLE Customers (Id INTEGER PRIMARY KEY, Name VARCHAR(50) NOT NULL, Active BIT, Created DATETIME, Balance DECIMAL(10,2), Photo BLOB);
 INSERT INTO Customers VALUES (1, 'Alpha', 1, '2026-01-01', 10.5, NULL);
+CREATE TABLE "Order Lines" (Id INTEGER PRIMARY KEY, Quantity INTEGER);
 
 CREATE TABLE EbcGroups (GroupID INTEGER PRIMARY KEY, GroupName TEXT, Description TEXT);
 CREATE TABLE EbcComponents (CompID TEXT PRIMARY KEY, GroupID INTEGER, ComponentName TEXT, Description TEXT, ComponentTypeID INTEGER, BaseTable TEXT);
