@@ -229,8 +229,8 @@ namespace Silver.Configuration
                                             // Clearing listName makes the list configuration below
                                             // fall back to the main list instead of the name that
                                             // was not found. The error records that fallback.
+                                            errors.Add(new Error("SilverBusinessEntityConfiguration ctor: Referenced BusinessEntityList not found [" + listName + "] retreat to main list"));
                                             listName = null;
-                                            errors.Add(new Error("SilverBusinessEntityConfiguration ctor: Referenced BusinessEntityList not found [" + nodMainList.Attributes["name"].Value + "] retreat to main list"));
                                         }
                                     }
                                     // If neither the base list nor an override was found, no main
@@ -907,6 +907,7 @@ namespace Silver.Configuration
 
                     if (nodConfig.Attributes["accessKey"] != null) accessKey = nodConfig.Attributes["accessKey"].Value;
                     if (nodConfig.Attributes["uiName"] != null) uiName = nodConfig.Attributes["uiName"].Value;
+                    if (nodConfig.Attributes["domain"] != null) domain = nodConfig.Attributes["domain"].Value;
                     if (nodConfig.Attributes["executeConfirmation"] != null) executeConfirmation = nodConfig.Attributes["executeConfirmation"].Value;
                     // inline defaults to false and only "true" (any case) or "1" turns it on. The
                     // next two flags default to true and only "false" (any case) or "0" turns them

@@ -311,10 +311,7 @@ namespace Silver.Configuration
                                     if (pm.Input.LookUp.Domains.OData.ServiceRootURL.Length == 0) pm.Input.LookUp.Domains.OData.ServiceRootURL = baseEntityPropertyMapping.InputControl.LookUp.Domains.OData.ServiceRootURL;
                                 }
 
-                                // This case pairs an OData lookup on the business entity with an
-                                // ESE lookup on the base entity, yet it reads and writes the ESE
-                                // settings on both sides.
-                                if (pm.Input.LookUp.Domain == CommonHelper.ODataDataDomainName && baseEntityPropertyMapping.InputControl.LookUp.Domain == CommonHelper.ESEDataDomainName)
+                                if (pm.Input.LookUp.Domain == CommonHelper.ESEDataDomainName && baseEntityPropertyMapping.InputControl.LookUp.Domain == CommonHelper.ESEDataDomainName)
                                 {
                                     if (pm.Input.LookUp.Domains.ESE.OleDBConnectionString.Length == 0) pm.Input.LookUp.Domains.ESE.OleDBConnectionString = baseEntityPropertyMapping.InputControl.LookUp.Domains.ESE.OleDBConnectionString;
                                 }
@@ -332,9 +329,7 @@ namespace Silver.Configuration
                                     if (pm.Label.LookUp.Domains.OData.ServiceRootURL.Length == 0) pm.Label.LookUp.Domains.OData.ServiceRootURL = baseEntityPropertyMapping.LabelControl.LookUp.Domains.OData.ServiceRootURL;
                                 }
 
-                                // This case pairs an OData label lookup with an ESE base label
-                                // lookup, yet it copies the ESE OleDB connection string.
-                                if (pm.Label.LookUp.Domain == CommonHelper.ODataDataDomainName && baseEntityPropertyMapping.LabelControl.LookUp.Domain == CommonHelper.ESEDataDomainName)
+                                if (pm.Label.LookUp.Domain == CommonHelper.ESEDataDomainName && baseEntityPropertyMapping.LabelControl.LookUp.Domain == CommonHelper.ESEDataDomainName)
                                 {
                                     if (pm.Label.LookUp.Domains.ESE.OleDBConnectionString.Length == 0) pm.Label.LookUp.Domains.ESE.OleDBConnectionString = baseEntityPropertyMapping.LabelControl.LookUp.Domains.ESE.OleDBConnectionString;
                                 }
@@ -374,8 +369,7 @@ namespace Silver.Configuration
                 {
                     foreach (BaseEntityPropertyMapping bepm in beMap.BaseEntity.PropertyMappings)
                     {
-                        // Injected mappings have a null Base, so p.Base.BaseEntityName throws here
-                        // and is not caught by the catch above.
+                        // Injected mappings carry a minimal Base built from their own node.
                         list = PropertyMappings.FindAll(p => p.Base.BaseEntityName == bepm.BaseEntityName);
                         bpropM = list.Find(p => p.Base.BaseEntityPropertyName == bepm.BaseEntityPropertyName);
                         if (bpropM == null)

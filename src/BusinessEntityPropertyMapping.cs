@@ -443,7 +443,7 @@ namespace Silver.Configuration
                         dataType = Base.DataType;
                         // A dataType attribute on a non-datetime base property is rejected: the
                         // base type is kept and an error recorded.
-                        errors.Add(new Error("Error in dataType configuration of property " + propertyName));
+                        errors.Add(new Error("Error in dataType configuration of property " + Base.BaseEntityPropertyName));
                     }
                 }
                 else

@@ -268,11 +268,11 @@ namespace Silver.Configuration
 
 					if (nodConfig.Attributes["steps"] != null)
 					{
-						// The point is replaced by a comma before parsing with the current
-						// culture. For example, "0.5" becomes "0,5". If parsing fails, steps
-						// becomes 0 rather than keeping the default of 1.
-						string strSteps = nodConfig.Attributes["steps"].Value.Replace(".", ",");
-						double dblSteps = 0; double.TryParse(strSteps, out dblSteps);
+						// A comma is read as a decimal point, whatever the current culture. For
+						// example, "0,5" gives 0.5. If parsing fails, steps becomes 0 rather than
+						// keeping the default of 1.
+						string strSteps = nodConfig.Attributes["steps"].Value.Replace(",", ".");
+						double dblSteps = 0; double.TryParse(strSteps, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dblSteps);
 						steps = dblSteps;
 					}
 

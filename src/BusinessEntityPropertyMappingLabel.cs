@@ -84,10 +84,9 @@ namespace Silver.Configuration
 							XmlNode nodLookUp = nodConfig.OwnerDocument.DocumentElement.SelectSingleNode("LookUps/LookUp[@name='" + lookUpName + "']");
 							lookUp = LookUpConfiguration.GetLookUpConfiguration(nodLookUp);
 						}
-						// This runs for any controlType attribute, not only for lookup labels.
-						// With a base label present, a plain control type is therefore replaced by
-						// the base label's type whenever the base has no lookup resolved.
-						if (lookUp == null)
+						// A lookup label whose lookup does not resolve takes the base label's
+						// lookup and type; a plain control type stays as written.
+						if (lookUp == null && controlType.StartsWith("CSSilverLookUpLabel:"))
 						{
 							if (baseLabel != null)
 							{

@@ -41,6 +41,12 @@ namespace Silver.Configuration
 			{
 				try
 				{
+					if (nodConfig.Attributes["identifier"] != null)
+					{
+						identifier = nodConfig.Attributes["identifier"].Value;
+						if (identifier.StartsWith("BasementCall:"))
+							identifierBasementCall = BasementCallConfiguration.GetBasementCallConfiguration(null, identifier, nodConfig.OwnerDocument);
+					}
 					if (nodConfig.Attributes["defaultValue"] != null)
 						defaultValue = nodConfig.Attributes["defaultValue"].Value;
 					if (nodConfig.Attributes["defaultValueType"] != null)
@@ -83,7 +89,7 @@ namespace Silver.Configuration
 			set{identifier = value;}
 		}
 		/// <summary>
-		/// Never set in this class, so it stays null unless something else fills it.
+		/// Set when the identifier is a "BasementCall:" reference; null otherwise.
 		/// </summary>
 		public BasementCallConfiguration IdentifierBasementCall
 		{

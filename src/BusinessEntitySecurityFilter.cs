@@ -49,15 +49,14 @@ namespace Silver.Configuration
                     this.errors.Add(new Error("Error reading BusinessEntitySecurityFilter: " + ex.Message));
                 }
 
-                // This is outside the try block, so a missing values attribute throws a
-                // NullReferenceException from the constructor rather than adding to Errors.
+                // As in BusinessEntitySecurityException, the values attribute is optional.
                 XmlAttribute xmlAttValues = nodConfig.Attributes["values"];
 
                 this.filterValues = new BusinessEntitySecurityFilterValues();
 
                 // Each ';'-separated part is trimmed, but empty parts are kept. For example " A ;
                 // ;B" gives "A", "", "B".
-                if (xmlAttValues.Value.Contains(";"))
+                if (xmlAttValues != null && xmlAttValues.Value.Contains(";"))
                 {
                     string[] values = xmlAttValues.Value.Split(';');
 
@@ -66,7 +65,7 @@ namespace Silver.Configuration
                         this.filterValues.Add(new BusinessEntitySecurityFilterValue(value.Trim()));
                     }
                 }
-                else
+                else if (xmlAttValues != null)
                 {
                     this.filterValues.Add(new BusinessEntitySecurityFilterValue(xmlAttValues.Value.Trim()));
                 }

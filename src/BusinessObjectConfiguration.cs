@@ -127,13 +127,13 @@ namespace Silver.Configuration
 			switch(domain)
 			{
 				case "ESE":
-					this.domains.ESE.InjectDomain(domainInjector);
+					this.domains.ESE?.InjectDomain(domainInjector);
 					break;
 				case "OleDB":
-					this.domains.OleDB.InjectDomain(domainInjector);
+					this.domains.OleDB?.InjectDomain(domainInjector);
 					break;
 				case "OData":
-					this.domains.OData.InjectDomain(domainInjector);
+					this.domains.OData?.InjectDomain(domainInjector);
 					break;
 			}
 		}

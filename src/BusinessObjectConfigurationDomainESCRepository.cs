@@ -24,8 +24,7 @@ namespace Silver.Configuration
 		}
 		/// <summary>
 		/// Requires an integer termID attribute and a businessComponentName attribute. If either is
-		/// missing or termID is not an integer, the message is recorded in the errors list. That
-		/// list is not exposed by this class.
+		/// missing or termID is not an integer, the message is recorded in Errors.
 		/// </summary>
 		public BusinessObjectConfigurationDomainESCRepository(XmlNode nodConfig)
 		{
@@ -58,6 +57,11 @@ namespace Silver.Configuration
 		{ 
 			get { return termID; } 
 			set { termID = value; } 
+		}
+		public Silver.Core.Errors Errors 
+		{ 
+			get { return this.errors; } 
+			set { this.errors = value; } 
 		}
 		public string BusinessComponentName 
 		{ 

@@ -34,9 +34,8 @@ namespace Silver.Configuration
             return this;
         }
         /// <summary>
-        /// Hides List.Add when called through this type. A new name is always added. When exactly
-        /// one entry already has the name, nothing is added. When two or more do, it is added only
-        /// if none of them has the same Domain.
+        /// Hides List.Add when called through this type. A configuration is added unless an entry
+        /// with the same name and Domain is already there.
         /// </summary>
         public void Add(BusinessObjectConfiguration boc)
         {
@@ -45,7 +44,7 @@ namespace Silver.Configuration
             {
                 base.Add(boc);
             }
-            if (boc1.Count > 1)
+            if (boc1.Count > 0)
             {
                 var boc2 = boc1.Find(new Predicate<BusinessObjectConfiguration>(p => p.Domain == boc.Domain));
                 if (boc2 == null)

@@ -165,8 +165,6 @@ namespace Silver.Configuration
 
                     var path = "";
                     // The switch depends on domain already being set from the attribute above.
-                    // "ESCRepository" has no case here, so LookUpDomainBase returns only a
-                    // default, unparsed instance for it.
                     switch (domain)
                     {
                         case "ESERepository":
@@ -176,6 +174,13 @@ namespace Silver.Configuration
                             if (nodConfig.SelectSingleNode(path) is not null)
                             {
                                 this.Domains.ESERepository = new LookUpDomainOleDB(nodConfig.SelectSingleNode(path)!);
+                            }
+                            break;
+                        case "ESCRepository":
+                            path = "Domain/ESCRepository";
+                            if (nodConfig.SelectSingleNode(path) is not null)
+                            {
+                                this.Domains.ESCRepository = new LookUpDomainOleDB(nodConfig.SelectSingleNode(path)!);
                             }
                             break;
                         case "OleDB":

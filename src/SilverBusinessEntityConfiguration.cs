@@ -23,7 +23,7 @@ namespace Silver.Configuration
         private BusinessEntityMethods businessEntityMethods;
         private string pageDetailsLayout;
 
-        private SilverBusinessEntityListConfigurations linkedLists;
+        private SilverBusinessEntityListConfigurations linkedLists = new SilverBusinessEntityListConfigurations();
         private SilverBusinessEntityMatrixLists matrixLists = new SilverBusinessEntityMatrixLists();
         private SilverCopyActions copyActions = new SilverCopyActions();
 
@@ -78,8 +78,7 @@ namespace Silver.Configuration
                     XmlNode businessEntityNode = nodConfig.OwnerDocument.DocumentElement.SelectSingleNode("BusinessEntities/BusinessEntity[@name='" + businessEntityName + "']");
                     if (businessEntityNode != null)
                     {
-                        // A failure here is recorded, but the methods loop below still reads
-                        // _baseConfiguration.Methods and throws if it stayed null.
+                        // A failure here is recorded, and the entity then has no methods.
                         try
                         {
                             _baseConfiguration = BusinessEntityConfiguration.GetBusinessEntityConfiguration(businessEntityNode);
@@ -91,14 +90,14 @@ namespace Silver.Configuration
 
                         businessEntityMethods = new BusinessEntityMethods();
                         // Every base method is kept unless the entity lists a Method of the same
-                        // name with suppress="true". A listed Method without a suppress attribute
-                        // throws.
+                        // name with suppress="true".
+                        if (_baseConfiguration != null)
                         foreach (BusinessEntityMethod method in _baseConfiguration.Methods)
                         {
                             XmlNode bem = silverBusinessEntityConfigurationNode.SelectSingleNode("Methods/Method[@name='" + method.Name + "']");
                             if (bem != null)
                             {
-                                if (bem.Attributes["suppress"].Value.ToLower() != "true")
+                                if (bem.Attributes["suppress"]?.Value.ToLower() != "true")
                                 {
                                     businessEntityMethods.Add(method);
                                 }
@@ -290,8 +289,8 @@ namespace Silver.Configuration
                 }
                 
                 // A linked list whose entity cannot be resolved gets an error on the list itself,
-                // not on this entity.
-                if (linkedList.EntityConfiguration == null)
+                // not on this entity, once: a linked list is kept only while it has no errors.
+                if (linkedList.EntityConfiguration == null && linkedList.Errors.Count == 0)
                 {
                     linkedList.Errors.Add(new Error(string.Format("SilverBusinessEntity '{0}' not configured", linkedList.SilverBusinessEntityName)));
                 }

@@ -32,6 +32,10 @@ namespace Silver.Configuration.Tests
 			application.Solutions[0].Domains.OleDB[0].ConnectionString = "Provider=SQLOLEDB;Data Source=injected";
 			controller.InjectDomain(new DomainInjector(application.Solutions[0]));
 			Assert.All(controller.BusinessObjects, businessObject => Assert.Equal("Provider=SQLOLEDB;Data Source=injected", businessObject.Domains.OleDB.ConnectionString));
+			// A second domain for a name is kept; a second entry for name and domain is not.
+			foreach (string domain in new[] { "ESE", "ESE" })
+				controller.BusinessObjects.Add(new BusinessObjectConfiguration { Name = "CustomerBO", Domain = domain });
+			Assert.Equal(new[] { "OleDB", "ESE" }, controller.BusinessObjects.Where(businessObject => businessObject.Name == "CustomerBO").Select(businessObject => businessObject.Domain));
 
 			BusinessControllerConfiguration unknown = new BusinessControllerConfiguration("Nobody", application.ApplicationPath, controllers, "Sales", application.ApplicationDocument);
 			Assert.NotEmpty(unknown.Errors);
@@ -73,6 +77,14 @@ namespace Silver.Configuration.Tests
 			SilverBusinessEntityConfiguration orphan = SilverBusinessEntityConfiguration.GetSilverBusinessEntityConfiguration(ghost);
 			Assert.Equal("BusinessEntityConfiguration not found for [@name='Nobody']", Assert.Single(orphan.Errors).Message);
 			Assert.Null(orphan.Base);
+			// A BusinessEntity that fails to load is recorded too, and so is an entity defined nowhere.
+			((XmlElement)Node(controllers, "BusinessEntities/BusinessEntity[@name='Invoice']")).RemoveAttribute("version");
+			ghost.SetAttribute("businessEntityName", "Invoice");
+			ghost.SetAttribute("name", "Ghost2");
+			Assert.StartsWith("Error adding BusinessEntityConfiguration", Assert.Single(SilverBusinessEntityConfiguration.GetSilverBusinessEntityConfiguration(ghost).Errors).Message);
+			XmlElement unlisted = controllers.CreateElement("SilverBusinessEntity");
+			unlisted.SetAttribute("name", "Unlisted");
+			Assert.Equal("SilverBusinessEntity not found [Unlisted]", Assert.Single(SilverBusinessEntityConfiguration.GetSilverBusinessEntityConfiguration(unlisted).Errors).Message);
 		}
 
 		[Fact]
@@ -133,6 +145,9 @@ namespace Silver.Configuration.Tests
 			LookUpConfiguration aggregate = LookUpConfiguration.GetLookUpConfigurationNoCache(node);
 			Assert.Equal(LookupType.Aggregate, aggregate.LookupType);
 			Assert.Contains(aggregate.LookUpDomainBase.QueryExtensions.Errors, error => error.Message.StartsWith("Invalid aggregate function 'Median'"));
+			node.SetAttribute("domain", "ESCRepository");
+			node["Domain"].InnerXml = "<ESCRepository identifier='C' dataSourceName='Country'/>";
+			Assert.Equal("Country", LookUpConfiguration.GetLookUpConfigurationNoCache(node).Domains.ESCRepository.DataSourceName);
 		}
 
 		[Fact]

@@ -46,10 +46,19 @@ namespace Silver.Configuration.Tests
 			XmlElement entityNode = (XmlElement)Customer(controllers);
 			((XmlElement)entityNode.SelectSingleNode("BaseEntity/Property[@baseEntityPropertyName='Extra']")).RemoveAttribute("dataType");
 			entityNode.SelectSingleNode("BaseEntity/Property[@baseEntityPropertyName='Country']/Input/@controlType").Value = "CSSilverDropDownList:Missing";
+			XmlElement nameNode = (XmlElement)entityNode.SelectSingleNode("BaseEntity/Property[@baseEntityPropertyName='Name']");
+			((XmlElement)nameNode["Label"]).SetAttribute("controlType", "Hyperlink");
+			((XmlElement)nameNode["Input"]).SetAttribute("steps", "0.5");
+			nameNode.InnerXml += "<Source identifier='BasementCall:CanEdit'/>";
+			((XmlElement)entityNode.SelectSingleNode("Security/Filters/Filter")).RemoveAttribute("values");
 
 			BusinessEntityConfiguration entity = BusinessEntityConfiguration.GetBusinessEntityConfigurationNoCache(entityNode);
 
 			Assert.StartsWith("Error adding BusinessEntityPropertyMapping", Assert.Single(entity.Errors).Message);
+			// The entity's own plain label type, point-decimal steps and identifier call stand.
+			BusinessEntityPropertyMapping name = entity.PropertyMapping("CustomerName");
+			Assert.Equal(("Hyperlink", 0.5, "CanEdit"), (name.Label.ControlType, name.Input.Steps, name.Source.IdentifierBasementCall.Function));
+			Assert.Empty(Assert.Single(entity.Security.Filters).FilterValues);
 			// An undefined lookup falls back on the base input's control.
 			BusinessEntityPropertyMapping country = entity.PropertyMapping("Country");
 			Assert.Null(country.Input.LookUp);
@@ -117,6 +126,26 @@ namespace Silver.Configuration.Tests
 			BusinessObjectConfigurationDomainESCRepository escObject = ((BusinessObjectConfiguration)BusinessObjectCache.GetCache("Sales").Get("escBO")).Domains.ESCRepository;
 			Assert.Equal((6, "Contacts", "Provider=SQLOLEDB;Data Source=(local);Initial Catalog=ESC"), (escObject.TermID, escObject.BusinessComponentName, escObject.OleDBConnectionString));
 			Assert.Equal("Domain configuration incorrect", Assert.Single(Load("unknownAccount").Errors).Message);
+			XmlDocument broken = new XmlDocument();
+			broken.LoadXml("<ESCRepository termID='six' businessComponentName='Contacts'/>");
+			Assert.Single(new BusinessObjectConfigurationDomainESCRepository(broken.DocumentElement).Errors);
+		}
+
+		[Fact]
+		public void AnEseLookUpWithoutAConnectionTakesTheOneOfItsBaseLookUp()
+		{
+			XmlDocument controllers = Sample.LoadControllers(out _);
+			XmlElement root = controllers.DocumentElement;
+			root["LookUps"].InnerXml += "<LookUp name='EseBase' domain='ESE'><Domain><ESE identifier='E' dataSourceName='cicmpy'/></Domain></LookUp>" +
+				"<LookUp name='EseOwn' domain='ESE'><Domain><ESE identifier='None' dataSourceName='cicmpy'/></Domain></LookUp>";
+			root["BaseEntities"].InnerXml += "<BaseEntity name='tblEseLookUps' domain='OleDB' version='1' businessObjectName='CustomerBO'><Domain><OleDB dataTableName='Kinds' oleDBIdentifier='Main'/></Domain>" +
+				"<Properties><Property baseEntityPropertyName='Kind' dataType='string'><Input controlType='CSSilverDropDownList:EseBase'/></Property></Properties></BaseEntity>";
+			root["BusinessEntities"].InnerXml += "<BusinessEntity name='EseLookUps' domain='Sales' version='1'><BaseEntity name='tblEseLookUps' domain='OleDB' version='1'>" +
+				"<Property baseEntityPropertyName='Kind'><Input controlType='CSSilverDropDownList:EseOwn'/></Property></BaseEntity></BusinessEntity>";
+
+			BusinessEntityConfiguration entity = BusinessEntityConfiguration.GetBusinessEntityConfigurationNoCache(root.SelectSingleNode("BusinessEntities/BusinessEntity[@name='EseLookUps']"));
+
+			Assert.Equal("Provider=SQLOLEDB;Data Source=(local);Initial Catalog=ESE", entity.PropertyMapping("Kind").Input.LookUp.Domains.ESE.OleDBConnectionString);
 		}
 
 		[Fact]
