@@ -266,8 +266,9 @@ namespace Silver.Configuration
 			// InstanceID and ServerAddress are added only when non-empty and share the dictionary
 			// with domain keys.
 			if (InstanceID.Length > 0) convertedDomains.Add("InstanceID", InstanceID);
-			// This uses the global server address, not the one passed to the constructor.
-			if (GlobalConfiguration.Instance.ServerAddress?.Length > 0) convertedDomains.Add("ServerAddress", GlobalConfiguration.Instance.ServerAddress);
+			// The address passed to the constructor comes first, then the global one.
+			string address = serverAddress.Length > 0 ? serverAddress : GlobalConfiguration.Instance.ServerAddress;
+			if (address?.Length > 0) convertedDomains.Add("ServerAddress", address);
 
 			foreach (KeyValuePair<string, List<string>> domain in domains)
 			{

@@ -26,8 +26,8 @@ namespace Silver.Configuration
                 return isChanged;
             }
             set {
-                PropertyChanged?.Invoke(this, null);
                 isChanged = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsChanged)));
             }
         }
 
@@ -885,8 +885,8 @@ namespace Silver.Configuration
         {
             // Validation runs against the schema referenced by the file; errors arrive through the
             // callback, which clears xmlValidated.
-            XmlTextReader reader = new XmlTextReader(fileName);
-            XmlValidatingReader validatingReader = new XmlValidatingReader(reader);
+            using XmlTextReader reader = new XmlTextReader(fileName);
+            using XmlValidatingReader validatingReader = new XmlValidatingReader(reader);
             validatingReader.ValidationEventHandler += new ValidationEventHandler(ValidationCallBack);
             xmlValidated = true;
             xmlValidationErrorMessage = "";

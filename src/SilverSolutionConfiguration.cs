@@ -591,8 +591,8 @@ namespace Silver.Configuration
         /// </summary>
         private bool ValidateXml(string fileName)
         {
-            XmlTextReader tr = new XmlTextReader(fileName);
-            XmlValidatingReader tvr = new XmlValidatingReader(tr);
+            using XmlTextReader tr = new XmlTextReader(fileName);
+            using XmlValidatingReader tvr = new XmlValidatingReader(tr);
             if (Path.GetFileName(fileName) == "SilverThemes.xml")
                 tvr.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(ValidationThemeCallBack);
             else

@@ -59,8 +59,6 @@ namespace Silver.Configuration
 		public override XmlNode CreateNode(XmlDocument docApplication) 
 		{
 			XmlNode nodDomainEOLRest = CreateNode(docApplication, "EOLRest");
-			// Division calls Length on the Get result, so an unset division throws here unless Get
-			// returns "" for absent keys.
 			if (this.Division.Length > 0) 
 			{
 				// Division is placed right after baseURL. If baseURL is absent the reference
@@ -104,7 +102,7 @@ namespace Silver.Configuration
 		
 		public string Division 
 		{
-			get { return ExtendedProperties.Get("division");  }
+			get { return ExtendedProperties.Get("division") ?? "";  }
 			set 
 			{ 
 				// Set is used when the key exists and Add otherwise, so a key is never added

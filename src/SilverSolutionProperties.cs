@@ -217,8 +217,9 @@ namespace Silver.Configuration
 
 		/// <summary>
 		/// Writes the fields back into an existing settings node. The first nine elements and the
-		/// three format elements must already exist or this throws; the language and ID elements
-		/// are created or removed to match their values.
+		/// three format elements must already exist or this throws; the actions and cards files are
+		/// created when missing, and the language and ID elements are created or removed to match
+		/// their values.
 		/// </summary>
 		public void UpdateNode(XmlNode nodSettings)
 		{
@@ -237,6 +238,23 @@ namespace Silver.Configuration
 
 				XmlNode nodCircleMenuFile = nodSettings.SelectSingleNode("CircleMenuFile");
 				nodCircleMenuFile.InnerText = silverSolutionCircleMenuFile;
+
+				// The actions and cards files are created after CircleMenuFile when missing.
+				XmlNode nodActionsFile = nodSettings.SelectSingleNode("ActionsFile");
+				if (nodActionsFile == null)
+				{
+					nodActionsFile = nodSettings.OwnerDocument.CreateElement("ActionsFile");
+					nodSettings.InsertAfter(nodActionsFile, nodCircleMenuFile);
+				}
+				nodActionsFile.InnerText = silverSolutionActionsFile;
+
+				XmlNode nodCardsFile = nodSettings.SelectSingleNode("CardsFile");
+				if (nodCardsFile == null)
+				{
+					nodCardsFile = nodSettings.OwnerDocument.CreateElement("CardsFile");
+					nodSettings.InsertAfter(nodCardsFile, nodActionsFile);
+				}
+				nodCardsFile.InnerText = silverSolutionCardsFile;
 
 				// BuildingFile is removed whenever it is present; no field here writes it back.
 				XmlNode nodOld = nodSettings.SelectSingleNode("BuildingFile");

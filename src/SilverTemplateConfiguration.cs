@@ -498,7 +498,8 @@ namespace Silver.Configuration
 
         private XmlElement CreateAccessControllersNode(XmlDocument docConfig)
         {
-            if (internalBusinessController.Length > 0 ||
+            if (defaultAccessControllerType.Length > 0 ||
+                internalBusinessController.Length > 0 ||
                 internalBusinessControllerLookupName.Length > 0 ||
                 externalBusinessController.Length > 0 ||
                 externalBusinessControllerLookupName.Length > 0)

@@ -144,9 +144,8 @@ namespace Silver.Configuration
 
                 if (nodConfig.SelectSingleNode("EntityViewer") != null)
                 {
-                    // If an EntityViewer element has no Menu child, InnerText is read from null
-                    // and the constructor throws.
-                    EntityViewerMenu = nodConfig.SelectSingleNode("EntityViewer").SelectSingleNode("Menu").InnerText;
+                    // An EntityViewer element without a Menu child leaves the menu unset.
+                    EntityViewerMenu = nodConfig.SelectSingleNode("EntityViewer").SelectSingleNode("Menu")?.InnerText;
                 }
 
                 // Popup windows use the same element names as the top-level entries, such as

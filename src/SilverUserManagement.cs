@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml;
+using System.Xml.Serialization;
 using System.Collections.Generic;
 using Silver.Core;
 using Silver.Core.Extensions;
@@ -235,6 +236,24 @@ namespace Silver.Configuration
             nodExternalUserAccountDefaultDurationDays.InnerText = Silver.Core.Utils.XmlEncode(externalUserAccountDefaultDurationDays, "int");
             userNode.AppendChild(nodExternalUserAccountDefaultDurationDays);
 
+            // External authentications are written in the form they are read in, when there are any.
+            if (externalAuthentications != null)
+            {
+                XmlNode nodExternalAuthentication = docApplication.CreateElement("ExternalAuthentication");
+                XmlSerializer serializer = new XmlSerializer(typeof(OAuth2Authentication));
+                XmlSerializerNamespaces namespaces = new XmlSerializerNamespaces();
+                namespaces.Add("", "");
+                foreach (OAuth2Authentication authentication in externalAuthentications)
+                {
+                    using StringWriter text = new StringWriter();
+                    serializer.Serialize(text, authentication, namespaces);
+                    XmlDocument authenticationDocument = new XmlDocument();
+                    authenticationDocument.LoadXml(text.ToString());
+                    nodExternalAuthentication.AppendChild(docApplication.ImportNode(authenticationDocument.DocumentElement, true));
+                }
+                userNode.AppendChild(nodExternalAuthentication);
+            }
+
             return userNode;
         }
 
@@ -375,63 +394,61 @@ namespace Silver.Configuration
         public string SmtpServerAddress
         {
             get { return smtpServerAddress; }
-            // The event fires before the field is assigned, with null event args. A handler that
-            // reads the property still sees the old value, and no property name is given.
-            set { PropertyChanged?.Invoke(this,null); smtpServerAddress = value; }
+            set { smtpServerAddress = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SmtpServerAddress))); }
         }
 
         public int SmtpServerPort {
             get { return smtpServerPort; }
-            set { PropertyChanged?.Invoke(this, null); smtpServerPort = value; }
+            set { smtpServerPort = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SmtpServerPort))); }
         }
 
         public string SmtpServerUserDomain
         {
             get { return smtpServerUserDomain; }
-            set { PropertyChanged?.Invoke(this, null); smtpServerUserDomain = value; }
+            set { smtpServerUserDomain = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SmtpServerUserDomain))); }
         }
 
         public string SmtpServerUsername
         {
             get { return smtpServerUserName; }
-            set { PropertyChanged?.Invoke(this, null); smtpServerUserName = value; }
+            set { smtpServerUserName = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SmtpServerUsername))); }
         }
 
         public string SmtpServerPassword {
             get { return smtpServerPassword; }
-            set { PropertyChanged?.Invoke(this, null); smtpServerPassword = value; }
+            set { smtpServerPassword = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SmtpServerPassword))); }
         }
 
         public bool SmtpServerRequiresAuthentication {
             get { return smtpServerRequiresAuthentication; }
-            set { PropertyChanged?.Invoke(this, null); smtpServerRequiresAuthentication = value; }
+            set { smtpServerRequiresAuthentication = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(SmtpServerRequiresAuthentication))); }
         }
 
         public bool EnableSSL {
             get { return enableSSL; }
-            set { PropertyChanged?.Invoke(this, null); enableSSL = value; }
+            set { enableSSL = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(EnableSSL))); }
         }
 
         public string ConfirmationEmailTemplate {
             get { return confirmationEmailTemplate; }
-            set { PropertyChanged?.Invoke(this, null); confirmationEmailTemplate = value; }
+            set { confirmationEmailTemplate = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ConfirmationEmailTemplate))); }
         }
 
         public string LostPasswordEmailTemplate
         {
             get { return lostPasswordEmailTemplate; }
-            set { PropertyChanged?.Invoke(this, null); lostPasswordEmailTemplate = value; }
+            set { lostPasswordEmailTemplate = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(LostPasswordEmailTemplate))); }
         }
 
         public string MailFromAddress {
             get { return mailFromAddress; }
-            set { PropertyChanged?.Invoke(this, null); mailFromAddress = value; }
+            set { mailFromAddress = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(MailFromAddress))); }
         }
 
         public int ExternalUserAccountDefaultDurationDays
         {
             get { return externalUserAccountDefaultDurationDays; }
-            set { PropertyChanged?.Invoke(this, null); externalUserAccountDefaultDurationDays = value; }
+            set { externalUserAccountDefaultDurationDays = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ExternalUserAccountDefaultDurationDays))); }
         }
 
         /// <summary>
@@ -439,7 +456,7 @@ namespace Silver.Configuration
         /// has been read or the property is set.
         /// </summary>
         private List<OAuth2Authentication> externalAuthentications { get; set; }
-        public List<OAuth2Authentication> ExternalAuthentications { get { return externalAuthentications; } set { PropertyChanged?.Invoke(this, null); externalAuthentications = value; } }
+        public List<OAuth2Authentication> ExternalAuthentications { get { return externalAuthentications; } set { externalAuthentications = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ExternalAuthentications))); } }
         public Errors Errors { get { return errors; } }
 		public event PropertyChangedEventHandler PropertyChanged;
 	}

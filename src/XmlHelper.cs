@@ -78,7 +78,7 @@ namespace Silver.Configuration
             xmlAttribute = nodConfig.Attributes[name];
 
             // With no earlier reference the first new attribute is prepended. Later ones follow
-            // the previous one. Deleting does not move the reference.
+            // the previous one. Deleting the reference clears it.
             if (!deleteAttribute)
             {
                 if (xmlAttribute == null)
@@ -97,6 +97,7 @@ namespace Silver.Configuration
                 if (xmlAttribute != null)
                 {
                     nodConfig.Attributes.Remove(xmlAttribute);
+                    if (xmlAttribute == refAttribute) refAttribute = null;
                 }
             }
         }
@@ -142,7 +143,7 @@ namespace Silver.Configuration
 
             xmlElement = nodConfig.SelectSingleNode(name);
             // The ordering matches the attribute version: the first new element is prepended,
-            // later ones follow the last element written or updated.
+            // later ones follow the last element written or updated, unless it was deleted.
             if (!deleteElement)
             {
                 if (xmlElement == null)
@@ -162,6 +163,7 @@ namespace Silver.Configuration
                 if (xmlElement != null)
                 {
                     nodConfig.RemoveChild(xmlElement);
+                    if (xmlElement == refElement) refElement = null;
                 }
             }
         }

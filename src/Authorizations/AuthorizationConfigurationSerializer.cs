@@ -24,6 +24,11 @@ namespace Silver.Configuration.Authorizations
             "AuthorizationProfile/AppCredentials/ApiKeyValue";
 
         /// <summary>
+        /// Built once: a serializer with its own root builds a new assembly each time it is made.
+        /// </summary>
+        private static readonly XmlSerializer serializer = new XmlSerializer(typeof(SolutionAuthorizations), new XmlRootAttribute("Authorizations"));
+
+        /// <summary>
         /// Returns an empty model when the element is absent. Decryption runs on a copy, so the
         /// stored document keeps its ciphertext.
         /// </summary>
@@ -47,7 +52,6 @@ namespace Silver.Configuration.Authorizations
             }
 
             using XmlNodeReader reader = new XmlNodeReader(document.DocumentElement);
-            XmlSerializer serializer = new XmlSerializer(typeof(SolutionAuthorizations), new XmlRootAttribute("Authorizations"));
             return (SolutionAuthorizations)serializer.Deserialize(reader);
         }
 
@@ -67,7 +71,6 @@ namespace Silver.Configuration.Authorizations
                 return;
             }
 
-            XmlSerializer serializer = new XmlSerializer(typeof(SolutionAuthorizations), new XmlRootAttribute("Authorizations"));
             using StringWriter stringWriter = new StringWriter();
             serializer.Serialize(stringWriter, authorizations);
 

@@ -26,6 +26,14 @@ namespace Silver.Configuration.Tests
 			Assert.Equal(("E", "T"), (copy.Domains.ESE[0].Identifier, copy.Domains.Twilio[0].Identifier));
 			Assert.True(copy.UpdateSettings.Translations);
 			Assert.Single(application.SilverUserManagement.ExternalAuthentications);
+			Assert.Single(new SilverUserManagement(application.SilverUserManagement.CreateNode(document)).ExternalAuthentications);
+			// A listener reads the new value and learns which property changed.
+			string seen = null;
+			application.SilverUserManagement.PropertyChanged += (sender, args) => seen = args.PropertyName + "=" + application.SilverUserManagement.ConfirmationEmailTemplate;
+			application.SilverUserManagement.ConfirmationEmailTemplate = "welcome.html";
+			Assert.Equal("ConfirmationEmailTemplate=welcome.html", seen);
+			// A domain without a division is written without one.
+			Assert.Null(new SilverSolutionDomainEOLRest().CreateNode(document).Attributes["division"]);
 			// The solution has no SMTP address of its own, so the application's serves it.
 			Assert.Equal("127.0.0.1", solution.SmtpServerAddress);
 			Assert.Equal("noreply@example.org", solution.MailFromAddress);
@@ -86,6 +94,9 @@ namespace Silver.Configuration.Tests
 
 			solution.ReloadTheme("Green");
 			Assert.Equal("SilverTheme [Green] not found", Assert.Single(solution.Errors).Message);
+			XmlDocument plain = new XmlDocument();
+			plain.LoadXml("<SilverTheme name='Plain' version='1'><EntityViewer/></SilverTheme>");
+			Assert.Null(new SilverThemeConfiguration(plain.DocumentElement).EntityViewerMenu);
 
 			solution.ResetTheme();
 			solution.ID = "S-1";
@@ -107,6 +118,7 @@ namespace Silver.Configuration.Tests
 			Assert.Contains("registered=\"true\"", File.ReadAllText(Sample.Xml(app, "SilverApplication.xml")));
 			Assert.False(registration.RegisterDomains(new Dictionary<string, string> { { "Sales|OleDB", "Other" } }));
 			Assert.Equal("RegisterDomains: Unknown identifier.", Assert.Single(registration.Errors).Message);
+			Assert.Equal("http://127.0.0.1:5010/", new DomainRegistration(application, "http://127.0.0.1:5010/").GetUnregisteredDomains("Sales")["ServerAddress"]);
 		}
 
 		[Fact]
@@ -122,6 +134,15 @@ namespace Silver.Configuration.Tests
 			Assert.Equal("Sales.xml", references.BusinessControllersConfigurationFile);
 			Assert.Equal(Sample.Xml(app, "SilverApplication.xml"), references.SilverEssenceConfigurationFile);
 			Assert.Equal("Sales", controllers.SelectSingleNode("SilverConfiguration/SolutionSettings/SolutionName").InnerText);
+
+			// The settings write their actions and cards files back.
+			XmlDocument settingsDocument = new XmlDocument();
+			settingsDocument.LoadXml("<SolutionSettings><SolutionName>Sales</SolutionName><SolutionFileName>Sales.xml</SolutionFileName><Stylesheet/><CircleMenuFile/>" +
+				"<DefaultController/><ConfigurationServerAddress/><SolutionDateFormat/><SolutionDateTimeFormat/><SolutionTimeFormat/></SolutionSettings>");
+			SilverSolutionSettings settings = new SilverSolutionSettings(settingsDocument.DocumentElement) { ActionsFile = "actions.json", CardsFile = "cards.json" };
+			settings.UpdateNode(settingsDocument.DocumentElement);
+			SilverSolutionSettings reread = new SilverSolutionSettings(settingsDocument.DocumentElement);
+			Assert.Equal(("actions.json", "cards.json"), (reread.ActionsFile, reread.CardsFile));
 		}
 	}
 }
