@@ -232,9 +232,11 @@ namespace Silver.Configuration.Scheduler
         }
       }
 
-      // A data map is added to an existing node only if one was read from it. Entries added to a
-      // job that had none are not written here.
-      jobDataMap.UpdateNode();
+      // A job read without a data map gets one here once it has entries.
+      if (nodJob.SelectSingleNode("JobDataMap") == null && jobDataMap.Entries.Count > 0)
+        nodJob.AppendChild(jobDataMap.CreateNode(nodJob.OwnerDocument));
+      else
+        jobDataMap.UpdateNode();
     }
 
   }

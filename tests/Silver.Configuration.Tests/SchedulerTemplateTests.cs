@@ -44,10 +44,10 @@ namespace Silver.Configuration.Tests
 		}
 
 		[Fact]
-		public void TriggerTimesAndAnEditedCronSurviveUpdateNodeSaveAndLoad()
+		public void TriggerTimesAnEditedCronAndNewJobDataSurviveUpdateNodeSaveAndLoad()
 		{
 			string app = Sample.CopyApp();
-			File.WriteAllText(Sample.Xml(app, "SilverSchedule.xml"), "<SilverService><Solutions><Solution name='Sales' hostBaseURL='http://127.0.0.1:5005/'><Jobs/><Triggers>" +
+			File.WriteAllText(Sample.Xml(app, "SilverSchedule.xml"), "<SilverService><Solutions><Solution name='Sales' hostBaseURL='http://127.0.0.1:5005/'><Jobs><Job name='Mail' type='Silver.Jobs.Mail'/></Jobs><Triggers>" +
 				"<Trigger name='Day' jobName='Mail' priority='5' startTime='08:00:00' endTime='18:30:00'><Cron cronExpression='0 0 * * * ?' timeZone='UTC'/></Trigger>" +
 				"</Triggers></Solution></Solutions></SilverService>");
 			SilverSchedulerConfiguration scheduler = new SilverSchedulerConfiguration(app);
@@ -56,12 +56,17 @@ namespace Silver.Configuration.Tests
 			TriggerDefinition trigger = scheduler.GetScheduleSolution("Sales").GetTrigger("Day");
 			trigger.SetCronTrigger("0 30 * * * ?", "Europe/Amsterdam");
 			trigger.UpdateNode();
+			// A job read without a data map keeps the entries added to it.
+			JobDefinition job = Assert.Single(scheduler.GetScheduleSolution("Sales").GetJobs());
+			job.JobDataMap.UpdateEntry("to", "a@example.test");
+			job.UpdateNode();
 			scheduler.Save();
 			scheduler.Load();
 
 			TriggerDefinition stored = scheduler.GetScheduleSolution("Sales").GetTrigger("Day");
 			Assert.Equal((new TimeSpan(8, 0, 0), new TimeSpan(18, 30, 0), 5), (stored.StartTime, stored.EndTime, stored.Priority));
 			Assert.Equal(("0 30 * * * ?", "Europe/Amsterdam"), (stored.CronTrigger.CronExpression, stored.CronTrigger.TimeZone));
+			Assert.Equal("a@example.test", Assert.Single(Assert.Single(scheduler.GetScheduleSolution("Sales").GetJobs()).JobDataMap.Entries).Value);
 		}
 
 		[Fact]
